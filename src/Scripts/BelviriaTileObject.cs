@@ -1,0 +1,30 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class BelviriaTileObject : MonoBehaviour {
+    public int tileID;
+    public int tileIndex;
+    public int tileRow;
+    public int tileCol;
+    public Transform graphic;
+    public SpriteRenderer sprite;
+
+    public virtual void InitTileObject(SOTilePack tilePack) {
+        if(tilePack == null)
+            return;
+
+        if(tileID == 1) {
+            sprite.sprite = tilePack.itemObjectSprite;
+        }
+    }
+
+    public virtual void Reset() {
+        tileRow = -1;
+        tileCol = -1;
+
+        transform.DOKill(false);
+    }
+
+
+
+}
