@@ -273,7 +273,7 @@ public class BelviriaGameMgr : MonoBehaviour {
 
 	public void GetLevelDataFromServer(){
 		BelviriaMysqlConnector.core.OnGetLevelFinish += GetLevelFinish;
-		BelviriaMysqlConnector.core.GetLevelFromServer(globalLevel: true);
+		BelviriaMysqlConnector.core.GetLevelFromServer(globalRandom: true);
 	}
 
 	private void GetLevelFinish(BelviriaXML xmlDoc){

@@ -141,7 +141,7 @@ public class BelviriaSubOptions : MonoBehaviour {
         {
             BelviriaResource.instance.PlaySelectSFX();
         }
-        BelviriaDialogController.core.AddDialog(2, "Exit Confirmation", "Are you sure want to exit?", 2, null, null, "Ok", "Cancel");
+        BelviriaDialogController.core.AddDialog(2, "Exit Confirmation", "Are you sure want to exit?", 2, ExitComplete, null, "Ok", "Cancel");
     }
 
     private void ExitComplete()

@@ -261,7 +261,7 @@ public class BelviriaMysqlConnector : MonoBehaviour {
 
 	// Local Random means : if the level list is empty, use random level data.
 	// Global Random means : always use random level data.
-	public void GetLevelFromServer(bool globalRandom)
+	public void GetLevelFromServer(bool globalRandom = false)
 	{
 		string sPlayerID = string.Empty;
 

@@ -58,9 +58,9 @@ public class BelviriaGameData
 	public static BelviriaUnitData[] allUnitData;
 	
 	// initialize platform unit data by given external data to an array
-	public static void InitUnitData(TextAsset data)
+	public static void InitUnitData(TextAsset dataAsset)
 	{
-		BelviriaXML xml = new BelviriaXML(data);
+		BelviriaXML xml = new BelviriaXML(dataAsset);
 		
 		int count = xml.GetElementLength("Characters");
 		

@@ -110,7 +110,7 @@ public class BelviriaRootController : BelviriaMonoBehaviour
       if(useAsyncLoading)
 			   StartCoroutine( LoadingScene() );
       else
-        Application.LoadLevel(currentLoadedScene);
+        { Application.LoadLevel(currentLoadedScene); if(autoFadeInAfterSceneChange) FadeOutLoading(); }
 		}
     // has delay, delay load to run
 		else

@@ -1,0 +1,8 @@
+public enum IsoDirection {
+    North,
+    East,
+    South,
+    West,
+    Up,
+    Down
+}

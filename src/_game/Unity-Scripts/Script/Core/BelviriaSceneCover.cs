@@ -1,0 +1,9 @@
+public class BelviriaSceneCover : BelviriaFadeCover
+{
+	public static BelviriaSceneCover core;
+	
+	void Awake()
+	{
+		core = this;
+	}
+}

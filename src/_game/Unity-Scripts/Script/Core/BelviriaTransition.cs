@@ -1,0 +1,9 @@
+public class BelviriaTransition : BelviriaFadeCover
+{
+	public static BelviriaTransition core;
+	
+	void Awake()
+	{
+		core = this;
+	}
+}
