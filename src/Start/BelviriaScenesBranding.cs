@@ -36,6 +36,10 @@ public static partial class BelviriaScenes
 		xmlAsset.gameLevelXML = BelviriaStart.DataFile("levels.xml");
 		xmlAsset.bonusTimer = bonusTimer;
 		
+		// pools first: the resource spawns from them when it wakes
+		Make<SpawnPool>("UIPool", root).poolName = "UI";
+		Make<SpawnPool>("GamePool", root).poolName = "Game";
+		
 		BelviriaResource resource = Make<BelviriaResource>("Resource", root);
 		foreach(string clip in new string[] {"mainMenuBGM", "gameBGM01", "selectSfx", "hoverSfx", "rouletteItemSfx", "getItemSFX", "tileBreakSFX", "fanfareSFX", "fanfareSFX2", "fallSfx", "bounceSfx", "getCoinSfx", "teleportSfx", "getSingleCoinSfx"})
 			typeof(BelviriaResource).GetField(clip).SetValue(resource, new AudioClip(clip));
@@ -45,9 +49,6 @@ public static partial class BelviriaScenes
 		resource.voiceFxSource = Make<AudioSource>("VoiceFX", resource.transform);
 		resource.ambienceSource = Make<AudioSource>("Ambience", resource.transform);
 		BuildBoardPrefabs(resource);
-		
-		Make<SpawnPool>("UIPool", root).poolName = "UI";
-		Make<SpawnPool>("GamePool", root).poolName = "Game";
 		
 		// services
 		Transform services = Node("Services", root).transform;
@@ -85,8 +86,8 @@ public static partial class BelviriaScenes
 		dialog.loadingIcon = Picture("LoadingIcon", panel, "loading").gameObject;
 		dialog.leftButton = Press("OnLeftButtonTriggered", panel, "Ok", dialog.OnLeftButtonTriggered);
 		dialog.rightButton = Press("OnRightButtonTriggered", panel, "Cancel", dialog.OnRightButtonTriggered);
-		dialog.leftButtonText = dialog.leftButton.GetComponentInChildren<Text>();
-		dialog.rightButtonText = dialog.rightButton.GetComponentInChildren<Text>();
+		dialog.leftButtonText = dialog.leftButton.GetComponentInChildren<Text>(true);
+		dialog.rightButtonText = dialog.rightButton.GetComponentInChildren<Text>(true);
 		return dialog;
 	}
 }
