@@ -69,7 +69,7 @@ public class MainMenu : BelviriaMonoBehaviour{
 		
 		subObtions.InitMenus();
 		
-		InitAnimation();
+		Activate();
 	}
 	
 	void CheckDailyReward()

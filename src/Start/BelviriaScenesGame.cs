@@ -1,7 +1,6 @@
 using System.Xml.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Events;
 
 public static partial class BelviriaScenes
 {
@@ -153,18 +152,18 @@ public static partial class BelviriaScenes
 		shopButton = Press("OnShopTriggered", coinInfo, "Shop", null);
 		plusCoinButton = Press("OnPlusCoinTriggered", coinInfo, "+", null);
 		
-		game.helpBtnRect = Rect(Press("OnHelpBtnTriggered", canvas, "Help", game.OnHelpBtnTriggered));
+		game.helpBtnRect = RectOf(Press("OnHelpBtnTriggered", canvas, "Help", game.OnHelpBtnTriggered));
 		game.nightModeBtn = Press("OnNightModeBtnTriggered", canvas, "Night Mode", game.OnNightModeBtnTriggered);
-		game.nightBtnRect = Rect(game.nightModeBtn);
+		game.nightBtnRect = RectOf(game.nightModeBtn);
 		game.nightModeBtn_Moon = Art("moon");
 		game.nightModeBtn_Sun = Art("sun");
 		game.nightModeBtn.image.sprite = game.nightModeBtn_Sun;
 		game.skipBtn = Press("OnSkipTriggered", canvas, "Skip", game.OnSkipTriggered, false);
-		game.skipBtnRect = Rect(game.skipBtn);
+		game.skipBtnRect = RectOf(game.skipBtn);
 		
 		// online retry points
 		healthBar = Panel<BelviriaHealthBarMgr>("HealthBar", canvas, false);
-		healthBar.rootTransform = Rect(healthBar);
+		healthBar.rootTransform = RectOf(healthBar);
 		healthBar.bg = Picture("HealthBG", healthBar.transform, "bar frame");
 		healthBar.bar = Picture("HealthFill", healthBar.transform, "bar");
 		healthBar.healthText = Label("RetryPoints", healthBar.transform);
@@ -183,7 +182,7 @@ public static partial class BelviriaScenes
 		BuildChestWindow(canvas);
 		BuildGacha(canvas, coinInfo.gameObject);
 		
-		likeLevelDialog = Dialog<BelviriaOnlineLikeLevelDialog>("LikeLevelDialog", canvas);
+		likeLevelDialog = Dialog<BelviriaOnlineLikeLevelDialog>("LikeLevelDialog", canvas, "Like this Level?");
 		likeLevelDialog.levelNameText = Label("LikeLevelName", likeLevelDialog.rootPanel);
 		likeLevelDialog.playerNameText = Label("LikePlayerName", likeLevelDialog.rootPanel);
 		likeLevelDialog.likesText = Label("Likes", likeLevelDialog.rootPanel);
@@ -191,25 +190,11 @@ public static partial class BelviriaScenes
 		Press("Deactivate", likeLevelDialog.rootPanel, "Close", likeLevelDialog.Deactivate);
 		game.likeLevelDialog = likeLevelDialog;
 		
-		rateDialog = Dialog<BelviriaRateDialog>("RateDialog", canvas);
-		Label("RateMessage", rateDialog.rootPanel, "Enjoying Cute Forager?\nPlease rate us!");
+		rateDialog = Dialog<BelviriaRateDialog>("RateDialog", canvas, "Enjoying Cute Forager?\nPlease rate us!");
 		Press("RateUs", rateDialog.rootPanel, "Rate Us", game.RateUs);
 		Press("RateRemindMe", rateDialog.rootPanel, "Remind Me Later", game.RateRemindMe);
 		Press("RateNever", rateDialog.rootPanel, "No, Thanks", game.RateNever);
 		game.rateDialog = rateDialog;
-	}
-	
-	static RectTransform Rect(Component component)
-	{
-		return component.GetComponent<RectTransform>();
-	}
-	
-	// a window that pops its root panel: starts inactive
-	static T Dialog<T>(string name, Transform parent) where T : BelviriaCustomDialog
-	{
-		T dialog = Panel<T>(name, parent, false);
-		dialog.rootPanel = Panel(name + "Panel", dialog.transform);
-		return dialog;
 	}
 	
 	// a button whose label the script rewrites
@@ -229,7 +214,7 @@ public static partial class BelviriaScenes
 		gameOver.rewardTextColor = Color.yellow;
 		gameOver.coinInfoTransform = Panel("CoinReward", gameOver.rootPanel);
 		gameOver.coinRewardText = Label("CoinRewardText", gameOver.coinInfoTransform);
-		gameOver.coinRewardTransform = Rect(gameOver.coinRewardText);
+		gameOver.coinRewardTransform = RectOf(gameOver.coinRewardText);
 		gameOver.starLeft = Picture("StarLeft", gameOver.rootPanel, "star").transform;
 		gameOver.starRight = Picture("StarRight", gameOver.rootPanel, "star").transform;
 		gameOver.characterContainer = Panel("CharacterContainer", gameOver.rootPanel);
@@ -251,8 +236,8 @@ public static partial class BelviriaScenes
 	// the lucky spin: coins (over 5) or hints on the wheel
 	static void BuildChestWindow(Transform canvas)
 	{
-		chestWindow = Dialog<BelviriaGameChestWindow>("ChestWindow", canvas);
-		Text title = Label("LuckySpin", chestWindow.rootPanel);
+		chestWindow = Dialog<BelviriaGameChestWindow>("ChestWindow", canvas, "LUCKY SPIN");
+		Text title = chestWindow.rootPanel.GetComponentInChildren<Text>(true);
 		title.gameObject.AddComponent<BelviriaRouletteText>().label = title;
 		BelviriaRoulleteSpiningWheel wheel = Panel<BelviriaRoulleteSpiningWheel>("SpinningWheel", chestWindow.rootPanel);
 		wheel.bg = Picture("Wheel", wheel.transform, "wheel");
@@ -283,9 +268,8 @@ public static partial class BelviriaScenes
 	// win a character: tap the egg until it cracks
 	static void BuildGacha(Transform canvas, GameObject coinInfo)
 	{
-		BelviriaGameCharacterGacha gacha = Dialog<BelviriaGameCharacterGacha>("CharacterGacha", canvas);
+		BelviriaGameCharacterGacha gacha = Dialog<BelviriaGameCharacterGacha>("CharacterGacha", canvas, "Win A Character");
 		gachaWindow = gacha;
-		Label("GachaTitle", gacha.rootPanel, "Win A Character");
 		gacha.egg = Picture("Egg", gacha.rootPanel, "egg");
 		gacha.egg.gameObject.AddComponent<BelviriaObjectShake>();
 		Label("EggLabel", gacha.egg.transform, "Tap the egg!");
@@ -295,8 +279,8 @@ public static partial class BelviriaScenes
 		gacha.eggDestroyedSfx = new AudioClip("eggCrackSfx");
 		gacha.eggPiecesCG = Panel<CanvasGroup>("EggPieces", gacha.rootPanel);
 		gacha.eggPiecesCG.gameObject.AddComponent<BelviriaObjectShake>();
-		gacha.eggUpper = Rect(Picture("EggUpper", gacha.eggPiecesCG.transform, "egg top"));
-		gacha.eggBottom = Rect(Picture("EggBottom", gacha.eggPiecesCG.transform, "egg bottom"));
+		gacha.eggUpper = RectOf(Picture("EggUpper", gacha.eggPiecesCG.transform, "egg top"));
+		gacha.eggBottom = RectOf(Picture("EggBottom", gacha.eggPiecesCG.transform, "egg bottom"));
 		gacha.charContainer = Panel("CharContainer", gacha.rootPanel);
 		gacha.characterInfo = Panel("CharacterInfo", gacha.rootPanel, false);
 		gacha.charNameLabel = Label("CharName", gacha.characterInfo);

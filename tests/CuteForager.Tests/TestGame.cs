@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -27,19 +29,32 @@ public class TestGame
 		Do("wait 2");
 	}
 	
-	// the static fields of every type back to what a new process has
+	static Dictionary<FieldInfo, object> initialStatics;
+	
+	// the static fields of every type back to what a new process has: their values before the first start
 	static void ResetStatics(Assembly assembly)
 	{
-		foreach(Type type in assembly.GetTypes())
+		if(initialStatics == null)
 		{
-			if(type.IsGenericTypeDefinition)
-				continue;
-			foreach(FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if(!field.IsLiteral && !field.IsInitOnly)
-					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-			if(type.TypeInitializer != null)
-				type.TypeInitializer.Invoke(null, null);
+			initialStatics = new Dictionary<FieldInfo, object>();
+			foreach(Type type in assembly.GetTypes())
+				if(!type.IsGenericTypeDefinition)
+					foreach(FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if(!field.IsLiteral && !field.IsInitOnly)
+							initialStatics[field] = field.GetValue(null);
 		}
+		foreach(KeyValuePair<FieldInfo, object> pair in initialStatics)
+			pair.Key.SetValue(null, Fresh(pair.Value));
+	}
+	
+	// collections are copied, so that no run sees another's contents
+	static object Fresh(object value)
+	{
+		if(value is Array)
+			return ((Array)value).Clone();
+		if(value is ICollection && value.GetType().IsGenericType)
+			return Activator.CreateInstance(value.GetType(), value);
+		return value;
 	}
 	
 	public string Do(string command)
