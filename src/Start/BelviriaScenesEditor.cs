@@ -140,10 +140,6 @@ public static partial class BelviriaScenes
 	
 	static partial void WireEditor()
 	{
-		mainMenu.platformEditor = platformEditor;
-		mainMenu.buildLevelMenu = buildLevelMenu;
-		gameManager.platformEditor = platformEditor;
-		platformMgr.platformEditor = platformEditor;
 		platformEditor.gameMgr = gameManager;
 		platformEditor.levelCamera = levelCamera;
 		platformEditor.defaultGameCamera = menuCamera;
