@@ -84,8 +84,8 @@ public static partial class BelviriaScenes
 		dialog.titleText = Label("DialogTitle", panel);
 		dialog.messageText = Label("DialogMessage", panel);
 		dialog.loadingIcon = Picture("LoadingIcon", panel, "loading").gameObject;
-		dialog.leftButton = Press("OnLeftButtonTriggered", panel, "Ok", dialog.OnLeftButtonTriggered);
-		dialog.rightButton = Press("OnRightButtonTriggered", panel, "Cancel", dialog.OnRightButtonTriggered);
+		dialog.leftButton = Press("CallLeftCallback", panel, "Ok", dialog.CallLeftCallback);
+		dialog.rightButton = Press("CallRightCallback", panel, "Cancel", dialog.CallRightCallback);
 		dialog.leftButtonText = dialog.leftButton.GetComponentInChildren<Text>(true);
 		dialog.rightButtonText = dialog.rightButton.GetComponentInChildren<Text>(true);
 		return dialog;

@@ -7,7 +7,6 @@ public static partial class BelviriaScenes
 	static BelviriaPlatformEditor platformEditor;
 	static BelviriaSubmitPanel submitPanel;
 	static BelviriaMenuBuildLevel buildLevelMenu;
-	static Transform placeholderPrefab;
 	
 	const int BUILD_SLOTS = 5;
 	static readonly string[] tileKinds = {"Wall", "Ground", "Solid", "Hole", "Arrow Left", "Arrow Up", "Arrow Right", "Arrow Down", "Portal", "Bridge Vertical", "Bridge Horizontal", "Solid Arrow Left", "Solid Arrow Up", "Solid Arrow Right", "Solid Arrow Down", "Magnet"};
@@ -41,15 +40,11 @@ public static partial class BelviriaScenes
 		editor.restartBtn = Press("OnRestartTriggered", editor.bottomPanel, "Restart", editor.OnRestartTriggered);
 		
 		// the empty cells of a new board (no collider: taps land on the tiles spawned over them)
-		if(placeholderPrefab == null)
-		{
-			BelviriaPlatformTile cell = Prefab("PlaceholderTile").AddComponent<BelviriaPlatformTile>();
-			cell.center = Node("center", cell.transform).transform;
-			cell.center.localPosition = new Vector3(0, 1.16f, 0);
-			cell.sprite = cell.center.gameObject.AddComponent<SpriteRenderer>();
-			placeholderPrefab = cell.transform;
-		}
-		editor.placeholderTile = placeholderPrefab;
+		BelviriaPlatformTile cell = Prefab("PlaceholderTile").AddComponent<BelviriaPlatformTile>();
+		cell.center = Node("center", cell.transform).transform;
+		cell.center.localPosition = new Vector3(0, 1.16f, 0);
+		cell.sprite = cell.center.gameObject.AddComponent<SpriteRenderer>();
+		editor.placeholderTile = cell.transform;
 		
 		// submit: the cleared level goes to the server under a name
 		submitPanel = Make<BelviriaSubmitPanel>("SubmitPanel", editor.transform, false);
@@ -113,7 +108,7 @@ public static partial class BelviriaScenes
 	// a slot action button: hidden until a slot is selected
 	static RectTransform SlotAction(string handler, Transform parent, string label, UnityAction onClick)
 	{
-		return Press(handler, parent, label, onClick, false).GetComponent<RectTransform>();
+		return RectOf(Press(handler, parent, label, onClick, false));
 	}
 	
 	static Slider SizeSlider(string name, Transform parent, UnityAction<float> onChange)

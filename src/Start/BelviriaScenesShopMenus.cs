@@ -13,9 +13,6 @@ public static partial class BelviriaScenes
 	// chapters, their levels, the chapter dialog, the character shop and the store
 	static partial void BuildShopMenus()
 	{
-		if(menuCanvas == null)
-			menuCanvas = Panel("MenuCanvas", null);
-		
 		// chapters: one item per chapter of the level data, centred by a snap
 		BelviriaMenuChapter chapter = Panel<BelviriaMenuChapter>("ChapterMenu", menuCanvas, false);
 		chapterMenu = chapter;

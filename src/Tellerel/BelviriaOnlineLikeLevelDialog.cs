@@ -50,14 +50,11 @@ public class BelviriaOnlineLikeLevelDialog : BelviriaCustomDialog
 		BelviriaDialogController.core.AddDialog(DIALOG_TYPE.LOADING, string.Empty, "Please Wait...", 0);
 		BelviriaMysqlConnector.core.OnLikeLevelFinish += OnLikeLevelComplete;
 		BelviriaMysqlConnector.core.PostLikeLevel(levelID);
-
-		Invoke("LikeLevelFailed", 15f);
 	}
 
 	private void OnLikeLevelComplete(BelviriaXML xmlDoc)
 	{
 		BelviriaMysqlConnector.core.OnLikeLevelFinish -= OnLikeLevelComplete;
-		CancelInvoke("LikeLevelFailed");
 		BelviriaDialogController.core.RemoveAllDialog();
 
 		if (xmlDoc != null)
@@ -85,16 +82,6 @@ public class BelviriaOnlineLikeLevelDialog : BelviriaCustomDialog
 
 		if (BelviriaResource.instance != null)
 			BelviriaResource.instance.PlaySelectSFX();
-	}
-
-	// no answer from the server
-	private void LikeLevelFailed()
-	{
-		BelviriaMysqlConnector.core.OnLikeLevelFinish -= OnLikeLevelComplete;
-		BelviriaDialogController.core.RemoveAllDialog();
-
-		likeBtn.interactable = true;
-		BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Like level failed!\nPlease check your Internet Connection!", 1);
 	}
 
 	private void LikeLevelSuccess()

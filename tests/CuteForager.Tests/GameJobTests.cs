@@ -45,7 +45,7 @@ public class GameJobTests
 		{
 			Do(game, back, "wait 1");
 			Assert.Equal("Back to Level Selection?", Message());
-			Do(game, "click OnLeftButtonTriggered", "wait 2");
+			Do(game, "click CallLeftCallback", "wait 2");
 			Assert.False(BelviriaGameMgr.core.gameObject.activeSelf);
 			Assert.Contains("ChapterTitle: Chapter 1", game.Look());
 			Do(game, "click Level1", "wait 2");
@@ -59,13 +59,13 @@ public class GameJobTests
 		game.PlayerData.hints = 0;
 		Do(game, "click OnHelpBtnTriggered", "wait 1");
 		Assert.Equal("You don't have any Hint Point.\nBuy Hint Point?", Message());
-		Do(game, "click OnLeftButtonTriggered", "wait 1");
+		Do(game, "click CallLeftCallback", "wait 1");
 		Assert.Contains("[button] Product1", game.Look());
 		Do(game, "click Deactivate", "wait 1", "swipe down", "wait 1");
 		game.PlayerData.hints = 2;
 		Do(game, "click OnHelpBtnTriggered", "wait 1");
 		Assert.Equal("You have 2 Hint Point.\nUse 1 Hint Point?", Message());
-		Do(game, "click OnLeftButtonTriggered", "wait 2");
+		Do(game, "click CallLeftCallback", "wait 2");
 		Assert.Equal(1, game.PlayerData.hints);
 		Assert.Contains(Start, game.Look());
 		Assert.Contains("Tip1: Swipe Right", game.Look());
@@ -94,12 +94,12 @@ public class GameJobTests
 	{
 		TestGame game = new TestGame();
 		game.PlayerData.coins = 999;
-		Do(game, "click OnPlayButtonTriggered", "wait 1", "click Chapter2", "wait 1", "click Chapter2", "wait 1", "click OnBuyTriggered", "wait 1", "click OnLeftButtonTriggered", "wait 1");
+		Do(game, "click OnPlayButtonTriggered", "wait 1", "click Chapter2", "wait 1", "click Chapter2", "wait 1", "click OnBuyTriggered", "wait 1", "click CallLeftCallback", "wait 1");
 		Assert.Equal("You don't have enough Coins.\nBuy Coins?", Message());
 		Assert.True(game.PlayerData.GetChapterSaveData("2").locked);
-		Do(game, "click OnRightButtonTriggered", "wait 1");
+		Do(game, "click CallRightCallback", "wait 1");
 		game.PlayerData.coins = 1100;
-		Do(game, "click OnBuyTriggered", "wait 1", "click OnLeftButtonTriggered", "wait 1");
+		Do(game, "click OnBuyTriggered", "wait 1", "click CallLeftCallback", "wait 1");
 		Assert.False(game.PlayerData.GetChapterSaveData("2").locked);
 		Assert.Equal(100, game.PlayerData.coins);
 	}
@@ -111,7 +111,7 @@ public class GameJobTests
 		game.PlayerData.coins = 600;
 		Do(game, "click OnShopTriggered", "wait 1", "click Characterchick", "wait 1", "click OnBuyTriggered", "wait 1");
 		Assert.Equal("Buy Chick for 500 Coins?", Message());
-		Do(game, "click OnLeftButtonTriggered", "wait 1", "click OnUseTriggered", "wait 1", "click Deactivate", "wait 1");
+		Do(game, "click CallLeftCallback", "wait 1", "click OnUseTriggered", "wait 1", "click Deactivate", "wait 1");
 		Assert.True(game.PlayerData.GetCharacterData("chick").owned);
 		Assert.Equal(100, game.PlayerData.coins);
 		Open(game, 1, 1);
@@ -127,7 +127,7 @@ public class GameJobTests
 		Do(game, "click OpenFreeCoinsWindow", "wait 1", "click Spin", "wait 4");
 		Assert.StartsWith("Congratulation!\nYou got ", Message());
 		Assert.True(game.PlayerData.coins > coins ^ game.PlayerData.hints > hints);
-		Do(game, "click OnLeftButtonTriggered", "wait 1", "click OnCloseBtnTriggered", "wait 1");
+		Do(game, "click CallLeftCallback", "wait 1", "click OnCloseBtnTriggered", "wait 1");
 		Assert.InRange(BelviriaCoinBonusTimer.core.timeElapsed, 43190f, 43200f);
 		Assert.Contains("[button] OpenFreeCoinsWindow \"Free Rewards <color='#68ECFFFF'>(11:59:", game.Look());
 		Assert.Contains("button OpenFreeCoinsWindow is off", game.Do("click OpenFreeCoinsWindow"));
@@ -157,7 +157,7 @@ public class GameJobTests
 		TestGame game = new TestGame();
 		BelviriaGameData.ONLINE_LEVEL_SKIMMING = false;
 		TestServer.Server.Answer("submitLevel.php", new Dictionary<string, string> {{"id", "maker"}, {"name", "Bima"}, {"level_name", "Hole Row"}, {"levelData", "1,1,1~3,1,1:3,0,1~0,0,0:1:4"}}, "");
-		Do(game, "click OnTimeAttackTriggered", "wait 1", "click OnLeftButtonTriggered", "wait 3");
+		Do(game, "click OnTimeAttackTriggered", "wait 1", "click CallLeftCallback", "wait 3");
 		string screen = game.Look();
 		Assert.Contains("LevelLabel: Hole Row / <size='30'>by Bima</size>", screen);
 		Assert.Contains("RetryPoints: 10", screen);
@@ -176,10 +176,10 @@ public class GameJobTests
 	[Fact]
 	public void ProgressIsKeptAcrossARestart()
 	{
-		TestGame game = Do(new TestGame(), "click Day1", "wait 1", "click ExecuteGetReward", "wait 1", "click OnLeftButtonTriggered", "wait 1");
+		TestGame game = Do(new TestGame(), "click Day1", "wait 1", "click ExecuteGetReward", "wait 1", "click CallLeftCallback", "wait 1");
 		Open(game, 1, 1);
 		Clear(game, 1, 1);
-		Do(game, "click OpenFreeCoinsWindow", "wait 1", "click Spin", "wait 4", "click OnLeftButtonTriggered", "wait 1", "click OnCloseBtnTriggered", "wait 1");
+		Do(game, "click OpenFreeCoinsWindow", "wait 1", "click Spin", "wait 4", "click CallLeftCallback", "wait 1", "click OnCloseBtnTriggered", "wait 1");
 		game.PlayerData.coins += 1500;
 		Do(Do(game, "wait 1", "click OpenFreeCharacterWindow", "wait 1"), CrackTheEgg);
 		Do(game, "click OnUseCharacter", "wait 1");

@@ -60,11 +60,11 @@ public class ServiceJobTests
 		Assert.Contains("[button] Product1 \"12,000 Coins\"", game.Do("wait 2") + game.Look());
 		Assert.Contains("User cancelled", Clicks(game, "Product1"));
 		Assert.Equal("Purchase was cancelled.\nNo charges have been made.", TestGame.TopDialog.messageText.text);
-		Clicks(game, "OnLeftButtonTriggered", "OnBuyHintWithCoins");
+		Clicks(game, "CallLeftCallback", "OnBuyHintWithCoins");
 		Assert.Equal("You don't have enough Coins.", TestGame.TopDialog.messageText.text);
 		game.PlayerData.coins = 15100;
 		int hints = game.PlayerData.hints;
-		Clicks(game, "OnLeftButtonTriggered", "OnBuyHintWithCoins", "OnLeftButtonTriggered");
+		Clicks(game, "CallLeftCallback", "OnBuyHintWithCoins", "CallLeftCallback");
 		Assert.Equal(100, game.PlayerData.coins);
 		Assert.Equal(hints + 3, game.PlayerData.hints);
 	}
@@ -73,7 +73,7 @@ public class ServiceJobTests
 	public void LevelEditorBuildsPlaysSubmitsAndDeletesALevel()
 	{
 		TestGame game = Menu();
-		Clicks(game, "OnBuildLevelTriggered", "OnLeftButtonTriggered", "Slot1", "OnCreateLevel", "Object3");
+		Clicks(game, "OnBuildLevelTriggered", "CallLeftCallback", "Slot1", "OnCreateLevel", "Object3");
 		game.Do("tap -1.5 1.5");
 		Clicks(game, "Object1");
 		game.Do("tap 1.5 1.5");
@@ -83,13 +83,13 @@ public class ServiceJobTests
 		Clicks(game, "OnSubmitTriggered");
 		Assert.Equal("Please Insert your Level Name", TestGame.TopDialog.messageText.text);
 		game.Do("type LevelName Hop");
-		Clicks(game, "OnLeftButtonTriggered", "OnSubmitTriggered");
+		Clicks(game, "CallLeftCallback", "OnSubmitTriggered");
 		Assert.Equal("Your level has been submitted!", TestGame.TopDialog.messageText.text);
-		Clicks(game, "OnLeftButtonTriggered");
+		Clicks(game, "CallLeftCallback");
 		Assert.Contains("[button] Slot1 \"Hop\"", game.Look());
-		Clicks(game, "Slot1", "OnDeleteLevel", "OnLeftButtonTriggered");
+		Clicks(game, "Slot1", "OnDeleteLevel", "CallLeftCallback");
 		Assert.Equal("Level has been deleted successfully.", TestGame.TopDialog.messageText.text);
-		Clicks(game, "OnLeftButtonTriggered", "Deactivate", "OnBuildLevelTriggered");
+		Clicks(game, "CallLeftCallback", "Deactivate", "OnBuildLevelTriggered");
 		Assert.Contains("[button] Slot1 \"[EMPTY]\"", game.Look());
 	}
 	
@@ -99,12 +99,12 @@ public class ServiceJobTests
 		TestGame game = Menu();
 		game.PlayerData.totalCompletedChapterLevel = 4;
 		game.PlayerData.coins = 500;
-		string shown = Clicks(game, "OnLeaderboardTriggered", "OnLeftButtonTriggered");
+		string shown = Clicks(game, "OnLeaderboardTriggered", "CallLeftCallback");
 		Assert.Contains("signed in as", shown);
 		Assert.Contains("shows the leaderboards of Nadia Forager: ADVENTURE_LEADERBOARD_ID_PLACEHOLDER 4,", shown);
 		Assert.Equal(GPConnectionState.STATE_CONNECTED, GooglePlayConnection.State);
 		Assert.DoesNotContain("OnConnectPlayService", game.Look());
-		Clicks(game, "OnShopTriggered", "Characterchick", "OnBuyTriggered", "OnLeftButtonTriggered", "Deactivate");
+		Clicks(game, "OnShopTriggered", "Characterchick", "OnBuyTriggered", "CallLeftCallback", "Deactivate");
 		Assert.Contains("in progress ACHIEVEMENT_ID_PLACEHOLDER_1 1 steps", Clicks(game, "OnAchievementTriggered"));
 	}
 	
@@ -116,9 +116,9 @@ public class ServiceJobTests
 		Clicks(game, "OnConnectPlayService", "OnSavedGameTriggered", "OnSaveGame");
 		Assert.Equal("Games Saved", TestGame.TopDialog.messageText.text);
 		game.PlayerData.coins = 5;
-		Clicks(game, "OnLeftButtonTriggered", "OnSavedGameTriggered", "OnLoadGame");
+		Clicks(game, "CallLeftCallback", "OnSavedGameTriggered", "OnLoadGame");
 		Assert.Contains("It will OVERWRITE your previous progress", TestGame.TopDialog.messageText.text);
-		Clicks(game, "OnLeftButtonTriggered");
+		Clicks(game, "CallLeftCallback");
 		Assert.Equal(700, game.PlayerData.coins);
 	}
 	
@@ -131,7 +131,7 @@ public class ServiceJobTests
 		Assert.Contains("ProfileName: Hello, Nadia", game.Look());
 		Clicks(game, "InviteFriendButtonTriggered");
 		Assert.Equal(coins + 250, game.PlayerData.coins);
-		Clicks(game, "OnLeftButtonTriggered", "DisconnectFromFBTriggered", "OnLeftButtonTriggered");
+		Clicks(game, "CallLeftCallback", "DisconnectFromFBTriggered", "CallLeftCallback");
 		Assert.Contains("[button] ConnectWithFBTriggered \"Connect\"", game.Look());
 		Assert.False(BelviriaServiceFB.core.IsLoggedIn);
 	}
@@ -144,7 +144,7 @@ public class ServiceJobTests
 		game.Do("pause");
 		game.Do("resume");
 		Assert.Equal("Thank you for Sharing !! ", TestGame.TopDialog.messageText.text);
-		Clicks(game, "OnLeftButtonTriggered");
+		Clicks(game, "CallLeftCallback");
 		game.Do("pause");
 		game.Do("resume");
 		Assert.Equal(0, BelviriaDialogController.core.GetDialogLength());
@@ -167,10 +167,10 @@ public class ServiceJobTests
 		Assert.Equal(0f, Volume());
 		game.Do("key escape");
 		Assert.Equal("Exit Game ?", TestGame.TopDialog.messageText.text);
-		Clicks(game, "OnRightButtonTriggered");
+		Clicks(game, "CallRightCallback");
 		Assert.False(Engine.QuitRequested);
 		Assert.Equal(0, BelviriaDialogController.core.GetDialogLength());
-		Clicks(game, "OnExitTriggered", "OnLeftButtonTriggered");
+		Clicks(game, "OnExitTriggered", "CallLeftCallback");
 		Assert.True(Engine.QuitRequested);
 	}
 }

@@ -270,8 +270,13 @@ namespace UnityEngine {
 				return;
 			}
 			Say("click " + name);
+			FrameOnUI(b.onClick.Invoke);
+		}
+
+		// one frame with the pointer on UI, running the action inside it
+		static void FrameOnUI(Action action) {
 			EventSystem.pointerOverUI = true;
-			duringFrame = b.onClick.Invoke;
+			duringFrame = action;
 			try {
 				Frame();
 			} finally {
@@ -297,13 +302,7 @@ namespace UnityEngine {
 				Say(off ? "slider " + name + " is off" : "no slider " + name);
 				return;
 			}
-			EventSystem.pointerOverUI = true;
-			duringFrame = () => s.value = value;
-			try {
-				Frame();
-			} finally {
-				EventSystem.pointerOverUI = false;
-			}
+			FrameOnUI(() => s.value = value);
 			Say("slide " + name + " " + s.value.ToString(CultureInfo.InvariantCulture));
 		}
 

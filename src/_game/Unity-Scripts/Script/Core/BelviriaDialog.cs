@@ -33,7 +33,7 @@ public class BelviriaDialog : BelviriaMonoBehaviour
 			loadingIcon.SetActive(dialogType == 0);
 	}
 	
-	// close this dialog, then answer
+	// the buttons: close this dialog, then answer
 	public void CallLeftCallback()
 	{
 		if(BelviriaDialogController.core.RemoveDialog(this) && leftCallback != null)
@@ -44,15 +44,5 @@ public class BelviriaDialog : BelviriaMonoBehaviour
 	{
 		if(BelviriaDialogController.core.RemoveDialog(this) && rightCallback != null)
 			rightCallback();
-	}
-	
-	public void OnLeftButtonTriggered()
-	{
-		CallLeftCallback();
-	}
-	
-	public void OnRightButtonTriggered()
-	{
-		CallRightCallback();
 	}
 }
