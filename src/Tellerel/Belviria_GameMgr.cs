@@ -166,6 +166,7 @@ public class BelviriaGameMgr : MonoBehaviour {
 		}
 		nightModeBtn.interactable = true;
 		savePlayerData = BelviriaUserData.GetSelectedPlayerData();
+		RefreshCoinInfo();
 		if(BelviriaServiceAnalytics.core != null){
 			BelviriaServiceAnalytics.core.SendView("Scene_Gameplay");
 		}

@@ -101,11 +101,13 @@ public class AndroidInAppPurchaseManager {
 		if (!addedSKUs.Contains(sku)) addedSKUs.Add(sku);
 	}
 
-	// price tier from the SKU's last character: ...a 0.99, ...b 1.99, ...c 2.99; digits the same way
+	// the store's price points; a SKU's tier is its last character: ...a 0.99, ...b 1.99, ...c 4.99, ...d 9.99; digits the same way
+	static readonly float[] PricePoints = { 0.99f, 1.99f, 4.99f, 9.99f, 19.99f, 49.99f, 99.99f };
+
 	static float PriceOf(string sku) {
 		char c = sku.Length > 0 ? char.ToLowerInvariant(sku[sku.Length - 1]) : 'a';
 		int tier = c >= 'a' && c <= 'z' ? c - 'a' : (char.IsDigit(c) ? c - '0' : 0);
-		return tier + 0.99f;
+		return PricePoints[Math.Min(tier, PricePoints.Length - 1)];
 	}
 
 	public void Connect() {

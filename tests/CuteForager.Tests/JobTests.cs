@@ -51,9 +51,12 @@ public class JobTests
 	public void PlayingAChapterLevelPaysAndUnlocksTheNext()
 	{
 		TestGame game = new TestGame();
+		game.PlayerData.coins = 1000;
 		int coins = game.PlayerData.coins;
 		OpenLevel(game, 1, 1);
-		Assert.Contains("Chapter 1 / Level 1", game.Look());
+		string board = game.Look();
+		Assert.Contains("Chapter 1 / Level 1", board);
+		Assert.Contains("TotalCoins: 1,000", board);
 		ClearLevel(game, 1, 1);
 		string screen = game.Look();
 		Assert.Contains("Chapter 1 / Level 1 Completed", screen);
