@@ -101,8 +101,8 @@ public class AndroidInAppPurchaseManager {
 		if (!addedSKUs.Contains(sku)) addedSKUs.Add(sku);
 	}
 
-	// the store's price points; a SKU's tier is its last character: ...a 0.99, ...b 1.99, ...c 4.99, ...d 9.99; digits the same way
-	static readonly float[] PricePoints = { 0.99f, 1.99f, 4.99f, 9.99f, 19.99f, 49.99f, 99.99f };
+	// the store's price points; a SKU's tier is its last character: ...a 0.99, ...b 1.99, ...c 4.99, ...d and later 9.99; digits the same way
+	static readonly float[] PricePoints = { 0.99f, 1.99f, 4.99f, 9.99f };
 
 	static float PriceOf(string sku) {
 		char c = sku.Length > 0 ? char.ToLowerInvariant(sku[sku.Length - 1]) : 'a';
