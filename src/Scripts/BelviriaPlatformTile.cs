@@ -105,7 +105,7 @@ public class BelviriaPlatformTile : MonoBehaviour {
             additionalSprite2.DOFade(0, .5f);
         }
 
-        transform.DOLocalMoveY(transform.position.y - 3f, .52f).OnComplete(Despawn);
+        transform.DOLocalMoveY(transform.localPosition.y - 3f, .52f).OnComplete(Despawn);
         transform.DOScale(.5f, .5f);
     }
 

@@ -42,6 +42,11 @@ public class BelviriaUnit : MonoBehaviour {
             if(confusedTransform == null) {
                 confusedTransform = gamePool.Spawn(BelviriaResource.instance.confusedEffect);
             }
+        } else if(confusedTransform != null) {
+            if(gamePool.IsSpawned(confusedTransform))
+                gamePool.Despawn(confusedTransform);
+
+            confusedTransform = null;
         }
     }
 
@@ -88,7 +93,7 @@ public class BelviriaUnit : MonoBehaviour {
     public void Falling() {
         IsFalling = true;
 
-        transform.DOLocalMoveY(transform.position.y - 3f, .52f).OnComplete(Despawn);
+        transform.DOLocalMoveY(transform.localPosition.y - 3f, .52f).OnComplete(Despawn);
         transform.DOScale(.5f, .5f);
         GetComponent<BelviriaUnitRenderer>().FadeOut(0.5f);
 

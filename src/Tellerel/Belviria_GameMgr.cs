@@ -301,7 +301,7 @@ public class BelviriaGameMgr : MonoBehaviour {
 								string levelData = tempLevelData[0];
 								string objectData = tempLevelData[1];
 								string hintData = tempLevelData[2];
-								float orthosize = float.Parse(tempLevelData[3]);
+								float orthosize = float.Parse(tempLevelData[3], System.Globalization.CultureInfo.InvariantCulture);
 								if(BelviriaGameData.showLogs){
 									Debug.Log(level_name + " - " + likes + " - " + player_name + " - " + player_id + " - " + levelData + " - " + objectData + " - " + hintData + " - " + orthosize);
 								}

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Xunit;
 
@@ -156,8 +157,10 @@ public class GameJobTests
 	{
 		TestGame game = new TestGame();
 		BelviriaGameData.ONLINE_LEVEL_SKIMMING = false;
-		TestServer.Server.Answer("submitLevel.php", new Dictionary<string, string> {{"id", "maker"}, {"name", "Bima"}, {"level_name", "Hole Row"}, {"levelData", "1,1,1~3,1,1:3,0,1~0,0,0:1:4"}}, "");
+		TestServer.Server.Answer("submitLevel.php", new Dictionary<string, string> {{"id", "maker"}, {"name", "Bima"}, {"level_name", "Hole Row"}, {"levelData", "1,1,1~3,1,1:3,0,1~0,0,0:1:4.5"}}, "");
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		Do(game, "click OnTimeAttackTriggered", "wait 1", "click CallLeftCallback", "wait 3");
+		Assert.Equal(4.5f, BelviriaGameMgr.core.levelCamera.orthographicSize);
 		string screen = game.Look();
 		Assert.Contains("LevelLabel: Hole Row / <size='30'>by Bima</size>", screen);
 		Assert.Contains("RetryPoints: 10", screen);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -100,6 +101,13 @@ public class RuleTests
 		Assert.Equal("7", chapter.GetLevelData("2").levelOrtoSize.ToString());
 		Assert.Null(chapter.GetLevelData("3").levelID);
 		Assert.Null(BelviriaGameData.GetChapterData("1").chapterID);
+		
+		// on a device whose decimal separator is a comma
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		BelviriaGameData.InitChapterLevelData(new TextAsset("<GameLevels><Chapter id=\"5\" desc=\"\" comingSoon=\"false\" purchasable=\"false\" price=\"0\" chapterToUnlock=\"0\">"
+			+ "<Level id=\"1\" ortoSize=\"6.5\" hint=\"1\"><LevelData>1</LevelData><ObjectData>3</ObjectData></Level></Chapter></GameLevels>"));
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		Assert.Equal(6.5f, BelviriaGameData.GetChapterData("5").GetLevelData("1").levelOrtoSize);
 	}
 	
 	// sends a request and waits for the connector's callback

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -73,10 +74,13 @@ public class ServiceJobTests
 	public void LevelEditorBuildsPlaysSubmitsAndDeletesALevel()
 	{
 		TestGame game = Menu();
-		Clicks(game, "OnBuildLevelTriggered", "CallLeftCallback", "Slot1", "OnCreateLevel", "Object3");
-		game.Do("tap -1.5 1.5");
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		Clicks(game, "OnBuildLevelTriggered", "CallLeftCallback", "Slot1", "OnCreateLevel");
+		game.Do("slide Rows 5");
+		Clicks(game, "OnRestartTriggered", "Object3");
+		game.Do("tap -1.5 2");
 		Clicks(game, "Object1");
-		game.Do("tap 1.5 1.5");
+		game.Do("tap 1.5 2");
 		Clicks(game, "OnPlayTriggered");
 		game.Do("swipe right");
 		Assert.Contains("SubmitTitle: Submit Level", game.Do("wait 3") + game.Look());
@@ -87,6 +91,7 @@ public class ServiceJobTests
 		Assert.Equal("Your level has been submitted!", TestGame.TopDialog.messageText.text);
 		Clicks(game, "CallLeftCallback");
 		Assert.Contains("[button] Slot1 \"Hop\"", game.Look());
+		Assert.Equal(6.5f, MainMenu.core.buildLevelMenu.allBuildList[0].orthoSize);
 		Clicks(game, "Slot1", "OnDeleteLevel", "CallLeftCallback");
 		Assert.Equal("Level has been deleted successfully.", TestGame.TopDialog.messageText.text);
 		Clicks(game, "CallLeftCallback", "Deactivate", "OnBuildLevelTriggered");

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -17,6 +18,7 @@ public class TestGame
 	public TestGame(string dataPath = null, int seed = 7)
 	{
 		DataPath = dataPath ?? Directory.CreateTempSubdirectory("cuteforager-test").FullName;
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		if(dataPath == null || TestServer.Server == null)
 			TestServer.Fresh();
 		Engine.Reset();

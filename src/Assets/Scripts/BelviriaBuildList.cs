@@ -34,10 +34,10 @@ public class BelviriaBuildList : BelviriaMenuList {
         levelData = dataParts[0];
         objectData = dataParts[1];
         hint = dataParts[2];
-        orthoSize = float.Parse(dataParts[3]);
+        orthoSize = float.Parse(dataParts[3], System.Globalization.CultureInfo.InvariantCulture);
         if (BelviriaGameData.showLogs)
         {
-            Debug.Log("Build List Data : " + levelName + " - " + levelData + " - " + objectData + " - " + hint + " - " + orthoSize);
+            Debug.Log("Build List Data : " + _levelName + " - " + levelData + " - " + objectData + " - " + hint + " - " + orthoSize);
         }
         
         levelName.text = _levelName;

@@ -130,7 +130,7 @@ public class BelviriaSubmitPanel : MonoBehaviour {
     void ExecuteSubmitLevel()
     {
         float levelOrthoSize = BelviriaPlatformEditor.core.levelCamera.orthographicSize;
-        string levelData = BelviriaPlatformEditor.core.curSavedLevelData + ":" + BelviriaPlatformEditor.core.curSavedObjectData + ":" + BelviriaGameMgr.core.GetMovementHistoryData() + ":" + levelOrthoSize;
+        string levelData = BelviriaPlatformEditor.core.curSavedLevelData + ":" + BelviriaPlatformEditor.core.curSavedObjectData + ":" + BelviriaGameMgr.core.GetMovementHistoryData() + ":" + levelOrthoSize.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
         if (!BelviriaPlatformEditor.core.IsEditMode)
         {

@@ -63,6 +63,9 @@ public class BelviriaUnitRenderer : MonoBehaviour {
 
     public void Reset()
     {
+        bodyRenderer.DOKill();
+        eyesRenderer.DOKill();
+        mouthRenderer.DOKill();
         bodyRenderer.color = Color.white;
         eyesRenderer.color = Color.white;
         mouthRenderer.color = Color.white;
@@ -78,7 +81,8 @@ public class BelviriaUnitRenderer : MonoBehaviour {
             DOTween.Kill(bodyRenderer.transform);
         }
 
-        if (lastLocalPos != Vector3.zero)
+        // Start captures the position with the scale, which is never zero
+        if (lastLocalScale != Vector3.zero)
         {
             bodyRenderer.transform.localPosition = lastLocalPos;
         }

@@ -113,8 +113,8 @@ public class BelviriaPlatformMgr : MonoBehaviour {
 							spawnPos.y = ((tileSpawnOffset.y - ((float)i * tileSize)) + (curRowLength * tileSize * 0.5f)) + tileSize * 0.5f;
 							spawnPos.y += 0.45f;	// temp offset
 
-							placeHolderTf.position = spawnPos;
 							spawnPos.z = spawnPos.y;
+							placeHolderTf.position = spawnPos;
 
 							// set parent as tileContainer
 							placeHolderTf.SetParent(tileContainer, false);
@@ -609,8 +609,6 @@ public class BelviriaPlatformMgr : MonoBehaviour {
 		BelviriaPlatformTile curTile = allSpawnedTiles[curRow][curCol];
 		BelviriaPlatformTile nextTile = allSpawnedTiles[nextRow][nextCol];
 
-		unit.curPlacedTile = nextTile;
-
 		if(curTile == null || nextTile == null) { return false; }
 
 		{	// a unit can't move onto a tile occupied by another character
@@ -653,6 +651,7 @@ public class BelviriaPlatformMgr : MonoBehaviour {
 			UpdateNeighbourTileObject(unit, curRow, curCol, nextRow, nextCol);
 
 			// move character
+			unit.curPlacedTile = nextTile;
 			unit.MoveTo(nextTile, MoveFinish);
 			return true;
 		}
@@ -824,8 +823,8 @@ public class BelviriaPlatformMgr : MonoBehaviour {
 		BelviriaTileObject unitObject = unit.GetComponent<BelviriaTileObject>();
 		allSpawnedObjects[nextRow][nextCol] = unitObject;
 
-		unitObject.tileRow = curRow;
-		unitObject.tileCol = curCol;
+		unitObject.tileRow = nextRow;
+		unitObject.tileCol = nextCol;
 	}
 
 	private void GetTileObject(BelviriaUnit unit) {

@@ -166,7 +166,7 @@ public class BelviriaGameData
 										
 					BelviriaLevelData levelData = new BelviriaLevelData();
 					levelData.levelID = thirdNode.GetAttributes("id");
-					levelData.levelOrtoSize = float.Parse(thirdNode.GetAttributes("ortoSize"));
+					levelData.levelOrtoSize = float.Parse(thirdNode.GetAttributes("ortoSize"), System.Globalization.CultureInfo.InvariantCulture);
 					levelData.hintData = thirdNode.GetAttributes("hint");
 					
 					int allChildCount = thirdNode.GetChildNodesLength();
