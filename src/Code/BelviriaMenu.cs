@@ -11,6 +11,8 @@ public class BelviriaMenu : BelviriaMonoBehaviour {
     public static List<BelviriaMenu> activeMenus = new List<BelviriaMenu>();
 
     public static List<GameObject> lastDeactivateGO = new List<GameObject>();
+    // whether this menu's activation put its previous screen on lastDeactivateGO
+    private bool pushedLastGO;
 	
     public bool IsInited = false;
 
@@ -27,6 +29,7 @@ public class BelviriaMenu : BelviriaMonoBehaviour {
 	{
         freezeEscapeBtn = true;
 
+        pushedLastGO = lastActiveGO != null;
         if (lastActiveGO != null)
         {
             lastDeactivateGO.Add(lastActiveGO);
@@ -40,6 +43,8 @@ public class BelviriaMenu : BelviriaMonoBehaviour {
 		
 		if (topPanel != null)
 			topPanel.DOAnchorPosY(-50,0.3f).SetDelay(0.2f).OnComplete(DeactivateLastGO);
+		else
+			DeactivateLastGO();
         if (backgroundPanel != null)
 			backgroundPanel.DOAnchorPosX(0,0.3f);
 
@@ -63,7 +68,7 @@ public class BelviriaMenu : BelviriaMonoBehaviour {
 	public virtual void Deactivate()
 	{
         int count = lastDeactivateGO.Count;
-        if (count > 0)
+        if (count > 0 && pushedLastGO)
         {
             lastDeactivateGO[count - 1].SetActive(true);
             lastDeactivateGO.RemoveAt(count - 1);
@@ -80,6 +85,7 @@ public class BelviriaMenu : BelviriaMonoBehaviour {
             MainMenu.core.InitAnimation();
         }
         freezeEscapeBtn = true;
+        if (topPanel == null) DeactivateComplete();
 	}
 	
 	protected virtual void DeactivateComplete()

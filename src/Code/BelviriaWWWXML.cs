@@ -10,6 +10,7 @@ public class BelviriaWWWXML : MonoBehaviour
 		private WWW xmlLoader;
 		private	BelviriaXML rootXML;
 		private bool bDownloading;
+		private Coroutine retrieving;
 		private string sLastURL;
 	
 		private System.Action xmlDoneCallback;
@@ -31,7 +32,7 @@ public class BelviriaWWWXML : MonoBehaviour
                 rootXML = null;
             }
 			this.xmlDoneCallback = xmlDoneCallback;
-			StopCoroutine(RetrievingData());
+			if (retrieving != null) StopCoroutine(retrieving);
 			
 			sLastURL = sFile;
 			if (xmlLoader != null) {
@@ -57,7 +58,7 @@ public class BelviriaWWWXML : MonoBehaviour
                 xmlLoader = new WWW(url + sFile + "?" + parameter);
             }
             bDownloading = true;
-			StartCoroutine(RetrievingData());
+			retrieving = StartCoroutine(RetrievingData());
 		}
 
 		public string GetLastURL( )

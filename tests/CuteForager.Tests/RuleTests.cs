@@ -142,6 +142,9 @@ public class RuleTests
 		TestGame game = new TestGame();
 		BelviriaServiceCenter.core.Connect();
 		BelviriaMysqlConnector c = BelviriaMysqlConnector.core;
+		new GameObject("Connector").AddComponent<BelviriaMysqlConnector>();
+		game.Do("wait 0.1");
+		Assert.Same(c, BelviriaMysqlConnector.core);
 		Assert.Equal("0", Read(Ask(game, ref c.OnSubmitLevelFinish, () => c.PostLevelToServer("Meadow", "1,1~1,1:3,1~0,0:1:4", 2))));
 		string[] listed = Read(Ask(game, ref c.OnGetLevelFinish, () => c.GetLevelFromServer(false)), "level_name", "slot_index", "likes", "level_id").Split(' ');
 		Assert.Equal("0 Meadow 2 0", string.Join(" ", listed.Take(4)));
@@ -178,6 +181,27 @@ public class RuleTests
 		dialogs.RemoveAllDialog();
 		Assert.Null(TestGame.TopDialog);
 		Assert.DoesNotContain("A notice", game.Look());
+	}
+	
+	[Fact]
+	public void MenusShowBackOnlyTheScreenTheyHid()
+	{
+		TestGame game = new TestGame();
+		Play(game, "click Deactivate", "wait 1", "click OnPlayButtonTriggered", "wait 1");
+		GameObject main = MainMenu.core.mainPanel.gameObject;
+		// the store, opened over the chapters without a screen of its own to hide
+		MainMenu.core.iaMenu.Activate(null, true);
+		Play(game, "wait 1", "click Deactivate", "wait 1");
+		Assert.False(main.activeSelf);
+		Play(game, "click Deactivate", "wait 1");
+		Assert.True(main.activeSelf);
+		
+		// a menu without panels hides and shows its screen at once and frees the back key
+		BelviriaMenu bare = new GameObject("Bare").AddComponent<BelviriaMenu>();
+		bare.Activate(main);
+		Assert.False(main.activeSelf || BelviriaMenu.freezeEscapeBtn);
+		bare.Deactivate();
+		Assert.True(main.activeSelf && !bare.gameObject.activeSelf && !BelviriaMenu.freezeEscapeBtn);
 	}
 	
 	[Fact]

@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -104,7 +105,13 @@ public class ServiceJobTests
 		TestGame game = Menu();
 		game.PlayerData.totalCompletedChapterLevel = 4;
 		game.PlayerData.coins = 500;
+		string profile = DeviceProfile.FilePath;
+		DeviceProfile.FilePath = Path.Combine(game.DataPath, "no-account.json");
+		Assert.Contains("no account to sign in with", Clicks(game, "OnTimeAttackTriggered", "CallLeftCallback"));
+		game.Do("wait 10");
+		DeviceProfile.FilePath = profile;
 		string shown = Clicks(game, "OnLeaderboardTriggered", "CallLeftCallback");
+		Assert.False(MainMenu.core.gameManager.gameObject.activeSelf);
 		Assert.Contains("signed in as", shown);
 		Assert.Contains("shows the leaderboards of Nadia Forager: ADVENTURE_LEADERBOARD_ID_PLACEHOLDER 4,", shown);
 		Assert.Equal(GPConnectionState.STATE_CONNECTED, GooglePlayConnection.State);

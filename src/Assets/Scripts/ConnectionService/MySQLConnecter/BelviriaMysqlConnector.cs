@@ -44,7 +44,8 @@ public class BelviriaMysqlConnector : MonoBehaviour {
 
     void OnDestroy()
     {
-        BelviriaMysqlConnector.core = null;
+        if (BelviriaMysqlConnector.core == this)
+            BelviriaMysqlConnector.core = null;
     }
 
 	public void SendPlayerName(string sPlayerID, string sPlayerName)
@@ -146,7 +147,7 @@ public class BelviriaMysqlConnector : MonoBehaviour {
             if(BelviriaGameData.showLogs)
                 Debug.Log(sData);
 
-			wwwXML.GetXml(SERVER_URL, "post.php", sData, string.Empty, null);
+			wwwXML.GetXml(SERVER_URL, "post.php", sData, string.Empty, OnWWWXMLDone);
 		}
 	}
 
@@ -166,7 +167,7 @@ public class BelviriaMysqlConnector : MonoBehaviour {
         {
             connectionType = UserConnectionType.GOOGLE_PLAY;
 
-            sPlayerID = GooglePlayManager.Instance.player.playerId;
+            sPlayerID = GooglePlayManager.Instance.player?.playerId;
         }
         else
         {
@@ -214,8 +215,8 @@ public class BelviriaMysqlConnector : MonoBehaviour {
 		{
 			connectionType = UserConnectionType.GOOGLE_PLAY;
 			
-			sPlayerID = GooglePlayManager.Instance.player.playerId;
-			playerName = GooglePlayManager.Instance.player.name;
+			sPlayerID = GooglePlayManager.Instance.player?.playerId;
+			playerName = GooglePlayManager.Instance.player?.name;
 		}
 
 		if(string.IsNullOrEmpty(playerName))
@@ -229,7 +230,7 @@ public class BelviriaMysqlConnector : MonoBehaviour {
 
 		if(!string.IsNullOrEmpty(sPlayerID) && wwwXML != null && !string.IsNullOrEmpty(playerName))
 		{
-			string sData = "id="+sPlayerID + "&type="+((int)connectionType) + "&name="+playerName + "&level_name="+levelName + "&levelData="+levelData + "&slot_index="+slotIndex;
+			string sData = "id="+sPlayerID + "&type="+((int)connectionType) + "&name="+Uri.EscapeDataString(playerName) + "&level_name="+Uri.EscapeDataString(levelName) + "&levelData="+Uri.EscapeDataString(levelData) + "&slot_index="+slotIndex;
 
 			// Facebook ID Check
 			if(BelviriaServiceFB.core.IsLoggedIn)
@@ -273,7 +274,7 @@ public class BelviriaMysqlConnector : MonoBehaviour {
 		{
 			connectionType = UserConnectionType.GOOGLE_PLAY;
 			
-			sPlayerID = GooglePlayManager.Instance.player.playerId;
+			sPlayerID = GooglePlayManager.Instance.player?.playerId;
 		}
 
         if(BelviriaGameData.showLogs)
@@ -365,7 +366,7 @@ public class BelviriaMysqlConnector : MonoBehaviour {
 				{
 					if(!string.IsNullOrEmpty(BelviriaServiceFB.core.userInfo.Id))
 					{
-						sData += "&facebook_id=" + BelviriaServiceFB.core.userInfo.Id + "&facebook_name=" + BelviriaServiceFB.core.userInfo.Name;
+						sData += "&facebook_id=" + BelviriaServiceFB.core.userInfo.Id + "&facebook_name=" + Uri.EscapeDataString(BelviriaServiceFB.core.userInfo.Name);
 					}
 					else
 					{
@@ -442,7 +443,7 @@ public class BelviriaMysqlConnector : MonoBehaviour {
 				{
 					if(!string.IsNullOrEmpty(BelviriaServiceFB.core.userInfo.Id))
 					{
-						sData += "&facebook_id=" + BelviriaServiceFB.core.userInfo.Id + "&facebook_name=" + BelviriaServiceFB.core.userInfo.Name;
+						sData += "&facebook_id=" + BelviriaServiceFB.core.userInfo.Id + "&facebook_name=" + Uri.EscapeDataString(BelviriaServiceFB.core.userInfo.Name);
 					}
 					else
 					{
@@ -518,7 +519,7 @@ public class BelviriaMysqlConnector : MonoBehaviour {
 				{
 					if(!string.IsNullOrEmpty(BelviriaServiceFB.core.userInfo.Id))
 					{
-						sData += "&facebook_id=" + BelviriaServiceFB.core.userInfo.Id + "&facebook_name=" + BelviriaServiceFB.core.userInfo.Name;
+						sData += "&facebook_id=" + BelviriaServiceFB.core.userInfo.Id + "&facebook_name=" + Uri.EscapeDataString(BelviriaServiceFB.core.userInfo.Name);
 					}
 					else
 					{
@@ -594,7 +595,7 @@ public class BelviriaMysqlConnector : MonoBehaviour {
 				{
 					if(!string.IsNullOrEmpty(BelviriaServiceFB.core.userInfo.Id))
 					{
-						sData += "&facebook_id=" + BelviriaServiceFB.core.userInfo.Id + "&facebook_name=" + BelviriaServiceFB.core.userInfo.Name;
+						sData += "&facebook_id=" + BelviriaServiceFB.core.userInfo.Id + "&facebook_name=" + Uri.EscapeDataString(BelviriaServiceFB.core.userInfo.Name);
 					}
 					else
 					{
@@ -670,7 +671,7 @@ public class BelviriaMysqlConnector : MonoBehaviour {
 				{
 					if(!string.IsNullOrEmpty(BelviriaServiceFB.core.userInfo.Id))
 					{
-						sData += "&facebook_id=" + BelviriaServiceFB.core.userInfo.Id + "&facebook_name=" + BelviriaServiceFB.core.userInfo.Name;
+						sData += "&facebook_id=" + BelviriaServiceFB.core.userInfo.Id + "&facebook_name=" + Uri.EscapeDataString(BelviriaServiceFB.core.userInfo.Name);
 					}
 					else
 					{
@@ -703,7 +704,7 @@ public class BelviriaMysqlConnector : MonoBehaviour {
 		UserConnectionType connectionType = UserConnectionType.GOOGLE_PLAY;
 		connectionType = UserConnectionType.GOOGLE_PLAY;
 		Debug.Log("Display Name : " + display_name);
-		wwwXML.GetXml(SERVER_URL, "exclusiveReward.php", "id=x&display_name=" + display_name + "&type="+((int)connectionType), string.Empty, OnWWWXMLDone);
+		wwwXML.GetXml(SERVER_URL, "exclusiveReward.php", "id=x&display_name=" + Uri.EscapeDataString(display_name) + "&type="+((int)connectionType), string.Empty, OnWWWXMLDone);
 	}
 
 	public void ClaimExclusiveRewardFromServer(int rewardID)

@@ -51,7 +51,7 @@ public class BelviriaServiceCenter : MonoBehaviour {
 		OnServiceConnected();
 	}
 
-	// remove the "Connecting.." dialog when the connection takes too long
+	// remove the "Connecting.." dialog when the connection takes too long; what waited on it gives up too
 	public void ForceRemoveAllConnectingDialog(float seconds)
 	{
 		CancelInvoke("RemoveConnectingDialog");
@@ -66,6 +66,7 @@ public class BelviriaServiceCenter : MonoBehaviour {
 				Debug.Log("Google Play not connected after waiting, removing dialogs");
 
 			BelviriaDialogController.core.RemoveAllDialog();
+			OnServiceConnected = delegate() {};
 		}
 	}
 

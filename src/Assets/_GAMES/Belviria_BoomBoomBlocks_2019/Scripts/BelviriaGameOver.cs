@@ -73,6 +73,7 @@ public class BelviriaGameOver : BelviriaCustomDialog
 	{
 		base.Deactivate();
 		
+        DOTween.Kill(coinInfoTransform);
         coinInfoTransform.anchoredPosition = new Vector2(-25.7f, 40f);
 
         lightFx.SetActive(false);

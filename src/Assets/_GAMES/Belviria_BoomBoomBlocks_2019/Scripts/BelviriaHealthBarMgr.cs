@@ -41,6 +41,7 @@ public class BelviriaHealthBarMgr : MonoBehaviour
 
     public void InitAnimation()
 	{
+        rootTransform.DOKill();
         rootTransform.anchoredPosition = new Vector2(190.5f, 55);
 	}
 

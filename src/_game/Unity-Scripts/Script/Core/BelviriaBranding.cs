@@ -133,7 +133,7 @@ public class BelviriaBranding : BelviriaMonoBehaviour
 		
 		if(curBrandTexture != null)
 		{
-			Destroy(curBrandTexture);
+			Destroy(curBrandTexture.gameObject);
 		}
 		
 		StartSequence();
@@ -202,7 +202,7 @@ public class BelviriaBranding : BelviriaMonoBehaviour
 		{
 			if(curBrandTexture != null)
 			{
-				Destroy(curBrandTexture);
+				Destroy(curBrandTexture.gameObject);
 			}
 			
 			if(sceneCover != null)
