@@ -144,10 +144,9 @@ public class BelviriaGameCharacterGacha : BelviriaCustomDialog {
 			curRewardedCharacterList.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 112);
 			curRewardedCharacterList.gameObject.SetActive(true);
 
-			uiPool.Spawn (BelviriaResource.instance.confettiEffect);
-
 			if(BelviriaResource.instance != null)
 			{
+				uiPool.Spawn (BelviriaResource.instance.confettiEffect);
 				BelviriaResource.instance.PlaySE(eggDestroyedSfx);
 				BelviriaResource.instance.PlaySE(BelviriaResource.instance.fanfareSFX2);
 			}

@@ -940,7 +940,7 @@ public class BelviriaGameMgr : MonoBehaviour {
 				IsHintWrongTriggered = false;
 				curHintIndex = 0;
 				if(!IsReusingHint){
-					savePlayerData.UsingHintAtLevel(gameChapter.ToString(), gameLevel.ToString());
+					if(!IsOnlineMode) savePlayerData.UsingHintAtLevel(gameChapter.ToString(), gameLevel.ToString());
 					savePlayerData.totalHintSpend++;
 					savePlayerData.hints--;
 					savePlayerData.SavePlayerData();

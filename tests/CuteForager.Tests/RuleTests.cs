@@ -62,6 +62,13 @@ public class RuleTests
 		p = game.Restart().PlayerData;
 		Assert.Equal(saved, Progress(p));
 		Assert.Equal("3 False True False", p.daysAttended + " " + p.dailyRewardData[0].claimed + " " + p.dailyRewardData[1].claimed + " " + p.dailyRewardData[2].claimed);
+		
+		// a saved character that the game no longer has: the rest loads, with the first character in use
+		game.Do("quit");
+		PlayerPrefs.SetString("usedCharacterID", "dragon");
+		PlayerPrefs.Save();
+		p = new TestGame(game.DataPath).PlayerData;
+		Assert.Equal("1234 bunny bunny", p.coins + " " + p.usedCharacterID + " " + p.GetSelectedCharacterData().charID);
 	}
 	
 	[Fact]

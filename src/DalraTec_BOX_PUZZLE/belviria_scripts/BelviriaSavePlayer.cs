@@ -197,12 +197,13 @@ public class BelviriaSavePlayer
     
     public void ReInitializeDailyRewardDates()
     {
-    	lastRewardDay = System.DateTime.Now.Day;
-		lastRewardMonth = System.DateTime.Now.Month;
-		lastRewardYear = System.DateTime.Now.Year;
-		lastRewardHour = System.DateTime.Now.Hour;
-		lastRewardMinutes = System.DateTime.Now.Minute;
-		lastRewardSeconds = System.DateTime.Now.Second;
+    	System.DateTime now = System.DateTime.Now;
+    	lastRewardDay = now.Day;
+		lastRewardMonth = now.Month;
+		lastRewardYear = now.Year;
+		lastRewardHour = now.Hour;
+		lastRewardMinutes = now.Minute;
+		lastRewardSeconds = now.Second;
 		
 		IsNewDayDetected = false;
     }
@@ -249,12 +250,13 @@ public class BelviriaSavePlayer
 		
         BelviriaSavePref.Save("alreadyRated", alreadyRated);
 		
-		BelviriaSavePref.Save("lastDay", System.DateTime.Now.Day);
-		BelviriaSavePref.Save("lastMonth", System.DateTime.Now.Month);
-		BelviriaSavePref.Save("lastYear", System.DateTime.Now.Year);
-		BelviriaSavePref.Save("lastHour", System.DateTime.Now.Hour);
-		BelviriaSavePref.Save("lastMinute", System.DateTime.Now.Minute);
-		BelviriaSavePref.Save("lastSecond", System.DateTime.Now.Second);
+		System.DateTime now = System.DateTime.Now;
+		BelviriaSavePref.Save("lastDay", now.Day);
+		BelviriaSavePref.Save("lastMonth", now.Month);
+		BelviriaSavePref.Save("lastYear", now.Year);
+		BelviriaSavePref.Save("lastHour", now.Hour);
+		BelviriaSavePref.Save("lastMinute", now.Minute);
+		BelviriaSavePref.Save("lastSecond", now.Second);
 
         int unitCount = BelviriaGameData.allUnitData.Length;
         for (int i = 0; i < unitCount; i++)
@@ -333,12 +335,13 @@ public class BelviriaSavePlayer
 		
         tmpSerializer.Serialize(alreadyRated);
 		
-		tmpSerializer.Serialize(System.DateTime.Now.Day);
-		tmpSerializer.Serialize(System.DateTime.Now.Month);
-		tmpSerializer.Serialize(System.DateTime.Now.Year);
-		tmpSerializer.Serialize(System.DateTime.Now.Hour);
-		tmpSerializer.Serialize(System.DateTime.Now.Minute);
-		tmpSerializer.Serialize(System.DateTime.Now.Second);
+		System.DateTime now = System.DateTime.Now;
+		tmpSerializer.Serialize(now.Day);
+		tmpSerializer.Serialize(now.Month);
+		tmpSerializer.Serialize(now.Year);
+		tmpSerializer.Serialize(now.Hour);
+		tmpSerializer.Serialize(now.Minute);
+		tmpSerializer.Serialize(now.Second);
 		
         int unitCount = BelviriaGameData.allUnitData.Length;
         for (int i = 0; i < unitCount; i++)
@@ -496,7 +499,8 @@ public class BelviriaSavePlayer
 			if(usedCharacterID != string.Empty)
 			{
 				BelviriaSaveCharacter tmpSeletedCharData = GetCharacterData(usedCharacterID);
-				SetSelectedCharacterData(tmpSeletedCharData);
+				// a character no longer in the list: the one in use stays
+				SetSelectedCharacterData(tmpSeletedCharData ?? GetSelectedCharacterData());
 			}
 		}
 
@@ -595,7 +599,8 @@ public class BelviriaSavePlayer
 		if(usedCharacterID != string.Empty)
 		{
 			BelviriaSaveCharacter tmpSeletedCharData = GetCharacterData(usedCharacterID);
-			SetSelectedCharacterData(tmpSeletedCharData);
+			// a character no longer in the list: the one in use stays
+			SetSelectedCharacterData(tmpSeletedCharData ?? GetSelectedCharacterData());
 		}
 		
 		if(BelviriaGameData.showLogs)
@@ -796,7 +801,7 @@ public class BelviriaSavePlayer
 
 	public string GetRandomCharacter()
 	{
-		return characterDatas[Random.Range(1, characterDatas.Length-1)].charID;
+		return characterDatas[Random.Range(1, characterDatas.Length)].charID;
 	}
 
     public int CharacterListCount

@@ -7,7 +7,7 @@ public class BelviriaSavePersistent {
 	public static void Save (object data, string path, string customExtension = "dat")
 	{
 		BinaryFormatter bf = new BinaryFormatter();
-		FileStream file = File.Create (Application.persistentDataPath + "/" + path + "." + customExtension);
+		using FileStream file = File.Create (Application.persistentDataPath + "/" + path + "." + customExtension);
 		if(file!=null)
 		{
 			bf.Serialize(file, data);
@@ -20,7 +20,7 @@ public class BelviriaSavePersistent {
 		if (File.Exists (Application.persistentDataPath + "/" + path + "." + customExtension))
 		{
 			BinaryFormatter bf = new BinaryFormatter();
-			FileStream file = File.Open(Application.persistentDataPath + "/" + path + "." + customExtension, FileMode.Open);
+			using FileStream file = File.Open(Application.persistentDataPath + "/" + path + "." + customExtension, FileMode.Open);
 			object save = bf.Deserialize(file);
 			file.Close();
 			return save;
