@@ -25,7 +25,7 @@ public class BelviriaWWWXML : MonoBehaviour
 			xmlLoader = null;
 		}
 			
-		public void GetXml( string url, string sFile, string parameter, string sPostHeader = "" ,System.Action xmlDoneCallback = null ) 
+		public void GetXml( string url, string sFile, string parameter, string sPostData = "" ,System.Action xmlDoneCallback = null ) 
 		{	
             if (rootXML != null)
             {
@@ -43,15 +43,15 @@ public class BelviriaWWWXML : MonoBehaviour
 			if(BelviriaGameData.showLogs) Debug.Log("[WWW_XML] GetXml : url="+url+sFile+"?"+parameter);
 			parameter = parameter.Replace (" ", "%20");
 
-            if (!string.IsNullOrEmpty(sPostHeader))
+            if (!string.IsNullOrEmpty(sPostData))
             {
                 Dictionary<string, string> headers = new Dictionary<string, string>();
                 headers.Add("Content-Type", "text/json");
-                headers.Add("Content-Length", sPostHeader.Length.ToString());
+                headers.Add("Content-Length", sPostData.Length.ToString());
 
-                if (BelviriaGameData.showLogs) Debug.Log( sPostHeader );
+                if (BelviriaGameData.showLogs) Debug.Log( sPostData );
 
-                xmlLoader = new WWW(url + sFile + "?" + parameter, encoding.GetBytes(sPostHeader), headers);
+                xmlLoader = new WWW(url + sFile + "?" + parameter, encoding.GetBytes(sPostData), headers);
             }
             else
             {

@@ -12,11 +12,11 @@ public class BelviriaXML
 		xmlRoot.LoadXml(textAsset.text);
 	}
 
-	public BelviriaXML(string textAsset)
+	public BelviriaXML(string xmlText)
 	{
 		xmlRoot = new XmlDocument();
 		xmlRoot.XmlResolver = null;
-		xmlRoot.LoadXml(textAsset);
+		xmlRoot.LoadXml(xmlText);
 	}
 	
 	public XmlNodeList GetElementsByTagName(string name){

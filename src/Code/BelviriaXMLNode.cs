@@ -26,9 +26,9 @@ public class BelviriaXMLNode
 		}
 	}
 
-	public string GetAttributes( string value )
+	public string GetAttributes( string name )
 	{
-		return node.Attributes [value].Value;
+		return node.Attributes [name].Value;
 	}
 	
 	public XmlNodeList SelectNodes(string name)

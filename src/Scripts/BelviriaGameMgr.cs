@@ -748,13 +748,13 @@ public class BelviriaGameMgr : MonoBehaviour {
 		while(activeUnits.Count > 0){
 			BelviriaUnit unit = activeUnits[0];
 			if(unit != null){
-				BelviriaTileObject tileObject = unit.estGetItemObject;
+				BelviriaTileObject tileObject = unit.pendingItemObject;
 				if(tileObject != null){
 					tileObject.Reset();
 					if(gamePool.IsSpawned(tileObject.transform)){
 						gamePool.Despawn(tileObject.transform);
 					}
-					unit.estGetItemObject = null;
+					unit.pendingItemObject = null;
 				}
 			}
 			activeUnits.RemoveAt(0);
@@ -1273,7 +1273,7 @@ public class BelviriaGameMgr : MonoBehaviour {
 		float dx12 = p2.x - p1.x;
 		float dx34 = p3.x - p4.x;
 		float dy12, dy34;
-		float denominat, len, qlen, minx, maxx, clen, miny, maxy;
+		float denominator, betaNumerator, dy13, minx, maxx, dx13, miny, maxy;
 		
 		//  X bound box test
 		if(dx12 < 0){
@@ -1307,38 +1307,38 @@ public class BelviriaGameMgr : MonoBehaviour {
 				return false;
 		}
 		//Get the denominators and take the cross product
-		clen = p1.x - p3.x;
-		qlen = p1.y - p3.y;
-		float denom = dy34 * clen - dx34 * qlen;
-		denominat = dy12 * dx34 - dx12 * dy34;//get the cross product of vectors
+		dx13 = p1.x - p3.x;
+		dy13 = p1.y - p3.y;
+		float alphaNumerator = dy34 * dx13 - dx34 * dy13;
+		denominator = dy12 * dx34 - dx12 * dy34;//get the cross product of vectors
 		
-		if(denominat > 0){
-			if(denom < 0 || denom > denominat){
+		if(denominator > 0){
+			if(alphaNumerator < 0 || alphaNumerator > denominator){
 				return false;
 			}
 		} else {
-			if(denom > 0 || denom < denominat){
+			if(alphaNumerator > 0 || alphaNumerator < denominator){
 				return false;
 			}
 		}
-		len = dx12 * qlen - dy12 * clen;
-		if(denominat > 0){ 
-			if(len < 0 || len > denominat) {
+		betaNumerator = dx12 * dy13 - dy12 * dx13;
+		if(denominator > 0){ 
+			if(betaNumerator < 0 || betaNumerator > denominator) {
 				return false;
 			}
 		} else {
-			if(len > 0 || len < (denominat)){
+			if(betaNumerator > 0 || betaNumerator < (denominator)){
 				return false;
 			}
 		}
 		//points intersect so we compute the intersection point between them
-		if(denominat == 0){
+		if(denominator == 0){
 			return false;
 		}
-		float len2 = denom * dx12;
-		intersection.x = p1.x + len2 / denominat;
-		len2 = denom * dy12;
-		intersection.y = p1.y + len2 / denominat;
+		float numerator = alphaNumerator * dx12;
+		intersection.x = p1.x + numerator / denominator;
+		numerator = alphaNumerator * dy12;
+		intersection.y = p1.y + numerator / denominator;
 		return true;
 	}
 
@@ -1364,25 +1364,25 @@ public class BelviriaGameMgr : MonoBehaviour {
 			return;
 
 		// 	Normal Touch
-		int NTouchNetCartridge = Input.touchCount;
-		if(NTouchNetCartridge > 0){
+		int touchCount = Input.touchCount;
+		if(touchCount > 0){
 
-			for(int TouchLoop = 0; TouchLoop < NTouchNetCartridge; TouchLoop++){
-				if(TouchLoop < MAX_TOUCH){
-					Touch Touch =  Input.GetTouch(TouchLoop);
-					int fingerId = Touch.fingerId;
-					if(Touch.fingerId < MAX_TOUCH){
-						touchData[Touch.fingerId].curTouchPos = Touch.position;
+			for(int touchIndex = 0; touchIndex < touchCount; touchIndex++){
+				if(touchIndex < MAX_TOUCH){
+					Touch touch =  Input.GetTouch(touchIndex);
+					int fingerId = touch.fingerId;
+					if(touch.fingerId < MAX_TOUCH){
+						touchData[touch.fingerId].curTouchPos = touch.position;
 
-						if(Touch.phase == TouchPhase.Began){
-							InitializeMovement(Touch.fingerId);
+						if(touch.phase == TouchPhase.Began){
+							InitializeMovement(touch.fingerId);
 						}
-						if(Touch.phase == TouchPhase.Moved){
+						if(touch.phase == TouchPhase.Moved){
 							touchData[fingerId].stanbyOnBegin = false;
 						}
 						if(touchData[fingerId].IsSwiping){
-							touchData[fingerId].swipeVelocity = Touch.position - touchData[fingerId].lastPosition;
-							touchData[fingerId].lastPosition = Touch.position;
+							touchData[fingerId].swipeVelocity = touch.position - touchData[fingerId].lastPosition;
+							touchData[fingerId].lastPosition = touch.position;
 							float dirX = touchData[fingerId].swipeVelocity.x;
 							float dirY = touchData[fingerId].swipeVelocity.y;
 							float angleValueX = (dirX > 0) ? dirX : -dirX;
@@ -1390,7 +1390,7 @@ public class BelviriaGameMgr : MonoBehaviour {
 							float velocity = angleValueX + angleValueY;
 							if(velocity >= swipeThreshold){
 								float radians = Mathf.Atan2(dirY, dirX);
-								StopMovement(Touch.fingerId, radians);
+								StopMovement(touch.fingerId, radians);
 							}
 						}
 					}

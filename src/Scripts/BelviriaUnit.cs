@@ -12,7 +12,7 @@ public class BelviriaUnit : MonoBehaviour {
     protected SpawnPool gamePool;
     public BelviriaPlatformTile curPlacedTile;
 
-    public BelviriaTileObject estGetItemObject;
+    public BelviriaTileObject pendingItemObject;
 
     public bool IsConfused;
     public Transform confusedTransform;

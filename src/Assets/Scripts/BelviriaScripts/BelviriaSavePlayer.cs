@@ -79,7 +79,7 @@ public class BelviriaSavePlayer
 	{
         InitCharacterData();
 		
-        int characterDataCount = 0;
+        int count = 0;
 		
         coins = 0;
 		energy = 5;
@@ -90,17 +90,17 @@ public class BelviriaSavePlayer
 		
 		lastCoinBonusElapsed = 0;
 		
-		characterDataCount = characterDatas.Length;
-		for(int i = 0; i < characterDataCount; i++)
+		count = characterDatas.Length;
+		for(int i = 0; i < count; i++)
 		{
 		    characterDatas[i].owned = i == 0;
 		}
 		SetSelectedCharacterData(characterDatas[0]);
 		curSelectedChapter = BelviriaGameData.allChapterData[0].chapterID;
 		
-		characterDataCount = BelviriaGameData.allChapterData.Length;
-		chapterSaveData = new ChapterSaveData[characterDataCount];
-		for(int i = 0; i < characterDataCount; i++)
+		count = BelviriaGameData.allChapterData.Length;
+		chapterSaveData = new ChapterSaveData[count];
+		for(int i = 0; i < count; i++)
 		{
 			BelviriaChapterData tmpChapterData = BelviriaGameData.allChapterData[i];
 			int levelDataCount = tmpChapterData.levelData.Length;
@@ -135,7 +135,7 @@ public class BelviriaSavePlayer
 	
     private void SetFakeBaseData()
     {
-		int characterDataCount = 0;
+		int count = 0;
 		
 		if (BelviriaGameData.showLogs)
         {
@@ -147,13 +147,13 @@ public class BelviriaSavePlayer
         hints = 999999;
 		currentLanguage = "en";
 		
-		characterDataCount = characterDatas.Length;
-		for(int i = 0; i < characterDataCount; i++)
+		count = characterDatas.Length;
+		for(int i = 0; i < count; i++)
 		{
 		}
 		
-		characterDataCount = chapterSaveData.Length;
-		for(int i = 0; i < characterDataCount; i++)
+		count = chapterSaveData.Length;
+		for(int i = 0; i < count; i++)
 		{
 			chapterSaveData[i].locked = false;
 			int levelDataCount = chapterSaveData[i].levelSaveData.Length;

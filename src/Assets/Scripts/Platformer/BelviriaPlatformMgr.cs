@@ -818,7 +818,7 @@ public class BelviriaPlatformMgr : MonoBehaviour {
 			allSpawnedObjects[curRow][curCol] = null;
 		}
 
-		unit.estGetItemObject = allSpawnedObjects[nextRow][nextCol];
+		unit.pendingItemObject = allSpawnedObjects[nextRow][nextCol];
 
 		BelviriaTileObject unitObject = unit.GetComponent<BelviriaTileObject>();
 		allSpawnedObjects[nextRow][nextCol] = unitObject;
@@ -828,7 +828,7 @@ public class BelviriaPlatformMgr : MonoBehaviour {
 	}
 
 	private void GetTileObject(BelviriaUnit unit) {
-		BelviriaTileObject tileObj = unit.estGetItemObject;
+		BelviriaTileObject tileObj = unit.pendingItemObject;
 
 		if(tileObj != null) {
 			if(tileObj.tileID == OBJECT_ITEM) {
@@ -846,17 +846,17 @@ public class BelviriaPlatformMgr : MonoBehaviour {
 				gamePool.Despawn(tileObj.transform);
 			}
 
-			unit.estGetItemObject = null;
+			unit.pendingItemObject = null;
 		}
 	}
 
 	public Vector2 GetTileIndex(Vector3 position)
 	{
-		float tileCols = 100f;
-		float tileRows = 136f;
+		float tileWidth = 100f;
+		float tileHeight = 136f;
 
 		float maxOffsetValue = 0.6f;
-		float offset = tileSize * (tileRows / tileCols);
+		float offset = tileSize * (tileHeight / tileWidth);
 
 		offset += offset * maxOffsetValue;
 
@@ -874,7 +874,7 @@ public class BelviriaPlatformMgr : MonoBehaviour {
 			BelviriaUnit unit = BelviriaGameMgr.core.activeUnits[i];
 			if(unit != null) {
 				if(!unit.IsFalling) {
-					if(unit.estGetItemObject != null) {
+					if(unit.pendingItemObject != null) {
 						return false;
 					}
 				}

@@ -329,17 +329,17 @@ public class BelviriaMenuFriend : BelviriaCustomDialog
 	{
 		if (BelviriaServiceFB.core.IsLoggedIn && this.friendList != null)
 		{
-			List<BelviriaFBUserInfo> userInfo = BelviriaServiceFB.core.friendList;
-			if (userInfo != null)
+			List<BelviriaFBUserInfo> friends = BelviriaServiceFB.core.friendList;
+			if (friends != null)
 			{
-				int count = userInfo.Count;
+				int count = friends.Count;
 				if (count > 0)
 				{
 					for (int i = 0; i < count; i++)
 					{
-						if (userInfo[i].ProfilePicture != null && this.friendList[i] != null && this.friendList[i].profPict.texture == null)
+						if (friends[i].ProfilePicture != null && this.friendList[i] != null && this.friendList[i].profPict.texture == null)
 						{
-							this.friendList[i].profPict.texture = userInfo[i].ProfilePicture;
+							this.friendList[i].profPict.texture = friends[i].ProfilePicture;
 						}
 					}
 				}
@@ -352,10 +352,10 @@ public class BelviriaMenuFriend : BelviriaCustomDialog
 		// unsubscribe event
 		BelviriaServiceFB.OnPlayerFriendInfoLoaded -= OnPlayerFriendInfoLoaded;
 		
-		List<BelviriaFBUserInfo> userInfo = BelviriaServiceFB.core.friendList;
-		if (userInfo != null)
+		List<BelviriaFBUserInfo> friends = BelviriaServiceFB.core.friendList;
+		if (friends != null)
 		{
-			int count = userInfo.Count;
+			int count = friends.Count;
 			if (count > 0)
 			{
 				friendList = new BelviriaFBFriendList[count];
@@ -363,7 +363,7 @@ public class BelviriaMenuFriend : BelviriaCustomDialog
 				{
 					BelviriaFBFriendList flist = uiPool.Spawn(friendListGO).GetComponent<BelviriaFBFriendList>();
 					flist.transform.SetParent(friendListContainer, false);
-					flist.playerName.text = userInfo[i].Name;
+					flist.playerName.text = friends[i].Name;
                     flist.playerName.FilterNameByDots(21);
 
 					// give zebra effect
@@ -377,7 +377,7 @@ public class BelviriaMenuFriend : BelviriaCustomDialog
 					}
 					
 					// request to load player image
-					userInfo[i].LoadProfileImage();
+					friends[i].LoadProfileImage();
 
 					// add to list
 					friendList[i] = flist;
@@ -386,7 +386,7 @@ public class BelviriaMenuFriend : BelviriaCustomDialog
 		}
 
 		// clear value
-		userInfo = null;
+		friends = null;
 
 		// hide loading text
 		loadingFriendInfo.gameObject.SetActive(false);

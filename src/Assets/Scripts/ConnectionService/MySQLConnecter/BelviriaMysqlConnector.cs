@@ -477,7 +477,7 @@ public class BelviriaMysqlConnector : MonoBehaviour {
 			connectionType = UserConnectionType.GOOGLE_PLAY;
 			
 			
-			bool liking = false;
+			bool claiming = false;
 			if(GooglePlayManager.Instance != null)
 			{
 				if(GooglePlayManager.Instance.player != null)
@@ -485,7 +485,7 @@ public class BelviriaMysqlConnector : MonoBehaviour {
 					if(!string.IsNullOrEmpty(GooglePlayManager.Instance.player.playerId))
 					{
 						sPlayerID = GooglePlayManager.Instance.player.playerId;
-						liking = true;
+						claiming = true;
 					}
 					else
 					{
@@ -502,7 +502,7 @@ public class BelviriaMysqlConnector : MonoBehaviour {
 				Debug.Log("GooglePlayManager.Instance is NULL");
 			}
 			
-			if(!liking)return;
+			if(!claiming)return;
 		}
 
         if(BelviriaGameData.showLogs)
