@@ -395,9 +395,9 @@ public class BelviriaPlatformEditor : MonoBehaviour {
                 BelviriaPlatformTile platformTile = hit.transform.GetComponent<BelviriaPlatformTile>();
 
                 if(platformTile != null) {
-                    if(curActiveItem.tileType == 0) {
+                    if(curActiveItem.tileType == BelviriaPlatformMgr.TILE_TYPE_GROUND) {
                         BelviriaPlatformMgr.core.SpawnTileAt(curActiveItem.tileID, platformTile.tileRow, platformTile.tileCol);
-                    } else if(curActiveItem.tileType == 1) {
+                    } else if(curActiveItem.tileType == BelviriaPlatformMgr.TILE_TYPE_OBJECT) {
                         BelviriaPlatformMgr.core.SpawnObjectAt(curActiveItem.tileID, platformTile.tileRow, platformTile.tileCol);
                     }
                 } 

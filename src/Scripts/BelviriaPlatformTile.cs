@@ -16,47 +16,47 @@ public class BelviriaPlatformTile : MonoBehaviour {
         if(tilePack == null)
             return;
 
-        if(tileID == 0) {
+        if(tileID == BelviriaPlatformMgr.TILE_WALL) {
             sprite.sprite = tilePack.wallTileSprite;
-        } else if(tileID == 2) {
+        } else if(tileID == BelviriaPlatformMgr.TILE_SOLID) {
             sprite.sprite = tilePack.solidTileSprite;
-        } else if(tileID == 4) {
+        } else if(tileID == BelviriaPlatformMgr.TILE_ARROW_LEFT) {
             sprite.sprite = tilePack.groundTileSprite;
             additionalSprite.sprite = tilePack.leftArrowSprite;
-        } else if(tileID == 5) {
+        } else if(tileID == BelviriaPlatformMgr.TILE_ARROW_UP) {
             sprite.sprite = tilePack.groundTileSprite;
             additionalSprite.sprite = tilePack.upArrowSprite;
-        } else if(tileID == 6) {
+        } else if(tileID == BelviriaPlatformMgr.TILE_ARROW_RIGHT) {
             sprite.sprite = tilePack.groundTileSprite;
             additionalSprite.sprite = tilePack.rightArrowSprite;
-        } else if(tileID == 7) {
+        } else if(tileID == BelviriaPlatformMgr.TILE_ARROW_DOWN) {
             sprite.sprite = tilePack.groundTileSprite;
             additionalSprite.sprite = tilePack.downArrowSprite;
-        } else if(tileID == 8) {
+        } else if(tileID == BelviriaPlatformMgr.TILE_PORTAL) {
             sprite.sprite = tilePack.groundTileSprite;
             additionalSprite.sprite = tilePack.portalSprite;
-        } else if(tileID == 9) {
+        } else if(tileID == BelviriaPlatformMgr.TILE_BRIDGE_VERTICAL) {
             sprite.sprite = tilePack.groundTileSprite;
             additionalSprite.sprite = tilePack.bridgeVerticalSprite;
-        } else if(tileID == 10) {
+        } else if(tileID == BelviriaPlatformMgr.TILE_BRIDGE_HORIZONTAL) {
             sprite.sprite = tilePack.groundTileSprite;
             additionalSprite.sprite = tilePack.bridgeHorizontalSprite;
-        } else if(tileID == 3) {
+        } else if(tileID == BelviriaPlatformMgr.TILE_HOLE) {
             sprite.sprite = tilePack.groundTileSprite;
             additionalSprite.sprite = tilePack.holeSprite;
-        } else if(tileID == 11) {
+        } else if(tileID == BelviriaPlatformMgr.TILE_SOLID_ARROW_LEFT) {
             sprite.sprite = tilePack.solidTileSprite;
             additionalSprite.sprite = tilePack.leftArrowSprite;
-        } else if(tileID == 12) {
+        } else if(tileID == BelviriaPlatformMgr.TILE_SOLID_ARROW_UP) {
             sprite.sprite = tilePack.solidTileSprite;
             additionalSprite.sprite = tilePack.upArrowSprite;
-        } else if(tileID == 13) {
+        } else if(tileID == BelviriaPlatformMgr.TILE_SOLID_ARROW_RIGHT) {
             sprite.sprite = tilePack.solidTileSprite;
             additionalSprite.sprite = tilePack.rightArrowSprite;
-        } else if(tileID == 14) {
+        } else if(tileID == BelviriaPlatformMgr.TILE_SOLID_ARROW_DOWN) {
             sprite.sprite = tilePack.solidTileSprite;
             additionalSprite.sprite = tilePack.downArrowSprite;
-        } else if(tileID == 15) {
+        } else if(tileID == BelviriaPlatformMgr.TILE_MAGNET) {
             sprite.sprite = tilePack.solidTileSprite;
             additionalSprite.sprite = tilePack.magnetSprite;
         } else {
@@ -93,7 +93,7 @@ public class BelviriaPlatformTile : MonoBehaviour {
     }
 
     public virtual void DropTile() {
-        tileID = 0;
+        tileID = BelviriaPlatformMgr.TILE_WALL;
 
         
         sprite.DOFade(0, .5f);

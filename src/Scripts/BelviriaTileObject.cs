@@ -13,7 +13,7 @@ public class BelviriaTileObject : MonoBehaviour {
         if(tilePack == null)
             return;
 
-        if(tileID == 1) {
+        if(tileID == BelviriaPlatformMgr.OBJECT_ITEM) {
             sprite.sprite = tilePack.itemObjectSprite;
         }
     }

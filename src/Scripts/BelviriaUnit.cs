@@ -66,13 +66,13 @@ public class BelviriaUnit : MonoBehaviour {
         IsMoving = true;
         curMoveCallback = callback;
 
-        if(curMoveDirection == 1) {
+        if(curMoveDirection == BelviriaPlatformMgr.DIR_RIGHT) {
             if(transform.localScale.x != -1) {
                 Vector3 scale = transform.localScale;
                 scale.x = -1;
                 transform.localScale = scale;
             }
-        } else if(curMoveDirection == 3) {
+        } else if(curMoveDirection == BelviriaPlatformMgr.DIR_LEFT) {
             if(transform.localScale.x != 1) {
                 Vector3 scale = transform.localScale;
                 scale.x = 1;

@@ -118,9 +118,9 @@ public class BelviriaSavePlayer
 			}
 		}
 		
-		dailyRewardData = new DailyRewardData[7];
+		dailyRewardData = new DailyRewardData[BelviriaGameDailyRewards.MAX_DAYS];
 		
-		for(int i = 0; i < 7; i++)
+		for(int i = 0; i < BelviriaGameDailyRewards.MAX_DAYS; i++)
 		{
 			dailyRewardData[i] = new DailyRewardData();
 			dailyRewardData[i].id = "day" + (i + 1) + "Reward";

@@ -686,22 +686,22 @@ public class BelviriaPlatformMgr : MonoBehaviour {
 				int curCol = (int)currentTileIndex.x;
 
 				if(neighbourMagnetTile.tileRow > curRow) {
-					unit.SetMoveDirection(2);
+					unit.SetMoveDirection(DIR_DOWN);
 				} else if(neighbourMagnetTile.tileRow < curRow) {
-					unit.SetMoveDirection(0);
+					unit.SetMoveDirection(DIR_UP);
 				} else if(neighbourMagnetTile.tileCol > curCol) {
-					unit.SetMoveDirection(1);
+					unit.SetMoveDirection(DIR_RIGHT);
 				} else if(neighbourMagnetTile.tileCol < curCol) {
-					unit.SetMoveDirection(3);
+					unit.SetMoveDirection(DIR_LEFT);
 				}
 			} else if(unit.curPlacedTile.tileID == TILE_ARROW_LEFT || unit.curPlacedTile.tileID == TILE_SOLID_ARROW_LEFT) {
-				unit.SetMoveDirection(3);
+				unit.SetMoveDirection(DIR_LEFT);
 			} else if(unit.curPlacedTile.tileID == TILE_ARROW_UP || unit.curPlacedTile.tileID == TILE_SOLID_ARROW_UP) {
-				unit.SetMoveDirection(0);
+				unit.SetMoveDirection(DIR_UP);
 			} else if(unit.curPlacedTile.tileID == TILE_ARROW_RIGHT || unit.curPlacedTile.tileID == TILE_SOLID_ARROW_RIGHT) {
-				unit.SetMoveDirection(1);
+				unit.SetMoveDirection(DIR_RIGHT);
 			} else if(unit.curPlacedTile.tileID == TILE_ARROW_DOWN || unit.curPlacedTile.tileID == TILE_SOLID_ARROW_DOWN) {
-				unit.SetMoveDirection(2);
+				unit.SetMoveDirection(DIR_DOWN);
 			}
 		}
 
@@ -987,7 +987,7 @@ public class BelviriaPlatformMgr : MonoBehaviour {
 				if(tileObj != null) {
 					result += tileObj.tileID + ",";
 				} else {
-					result += "0,";
+					result += OBJECT_EMPTY + ",";
 				}
 			}
 
@@ -1015,7 +1015,7 @@ public class BelviriaPlatformMgr : MonoBehaviour {
 
 		for(int i = 0; i < rowLength; i++) {
 			for(int j = 0; j < colLength; j++) {
-				result += "0,";
+				result += OBJECT_EMPTY + ",";
 			}
 
 			result = result.Substring(0, result.Length - 1);

@@ -235,7 +235,7 @@ public class BelviriaResource : BelviriaMonoBehaviour
   // get tile by given id
   public BelviriaTileObject GetPlatformTileObject(int tileID)
   {
-    if(tileID == 0) return null;
+    if(tileID == BelviriaPlatformMgr.OBJECT_EMPTY) return null;
     return platformTileObjects[tileID - 1];
   }
   
