@@ -62,11 +62,11 @@ public class BelviriaGameChestWindow : BelviriaCustomDialog {
 		{
 			if(reward > 5)
 			{
-				BelviriaDialogController.core.AddDialog(1, string.Empty, "Congratulation!\nYou got " + reward + " coins!", 1, CheckVideo);
+				BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Congratulation!\nYou got " + reward + " coins!", BelviriaDialogController.Submit.OK, CheckVideo);
 			}
 			else
 			{
-				BelviriaDialogController.core.AddDialog(1, string.Empty, "Congratulation!\nYou got " + reward + " hints!", 1, CheckVideo);
+				BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Congratulation!\nYou got " + reward + " hints!", BelviriaDialogController.Submit.OK, CheckVideo);
 			}
 		}
 		

@@ -297,7 +297,7 @@ public class BelviriaGameDailyRewards : BelviriaCustomDialog
 
         mainData.SavePlayerData();
 
-        BelviriaDialogController.core.AddDialog(1, "", "Obtained " + totalRewardValue + " " + selectedItem.rewardType.ToString(), 1, null, null, "Ok", "Cancel");
+        BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, "", "Obtained " + totalRewardValue + " " + selectedItem.rewardType.ToString(), BelviriaDialogController.Submit.OK, null, null, "Ok", "Cancel");
 
         bonusMultiplier = 1;
 

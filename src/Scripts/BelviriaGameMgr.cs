@@ -346,11 +346,11 @@ public class BelviriaGameMgr : MonoBehaviour {
 					if(BelviriaDialogController.core != null){
 						IsOnlineLevelLoadFailed = true;
 						BelviriaDialogController.core.RemoveAllDialog();
-						BelviriaDialogController.core.AddDialog(1,
+						BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF,
 							string.Empty,
 							"Find level failed!"+"\n" +
 							"Error Code : " + error,
-							buttonType: 1, leftButtonCallback: OnlineLevelFailed,
+							buttonType: BelviriaDialogController.Submit.OK, leftButtonCallback: OnlineLevelFailed,
 							leftButtonLabel: "Ok", rightButtonLabel: "Cancel");
 						if(BelviriaResource.instance != null){
 							BelviriaResource.instance.PlaySelectSFX();
@@ -362,10 +362,10 @@ public class BelviriaGameMgr : MonoBehaviour {
 			if(BelviriaDialogController.core != null){
 				IsOnlineLevelLoadFailed = true;
 				BelviriaDialogController.core.RemoveAllDialog();
-				BelviriaDialogController.core.AddDialog(1,
+				BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF,
 					string.Empty,
 					"Please check your Internet Connection!",
-					buttonType: 1, leftButtonCallback: OnlineLevelFailed,
+					buttonType: BelviriaDialogController.Submit.OK, leftButtonCallback: OnlineLevelFailed,
 					leftButtonLabel: "Ok", rightButtonLabel: "Cancel");
 				if(BelviriaResource.instance != null){
 					BelviriaResource.instance.PlaySelectSFX();
@@ -712,20 +712,20 @@ public class BelviriaGameMgr : MonoBehaviour {
 		if(!cond){
 			if(BelviriaGameData.rateButtonTriggered){
 				BelviriaGameData.rateButtonTriggered = false;
-				BelviriaDialogController.core.AddDialog(1,
+				BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF,
 					string.Empty,
 					"Thank you for your support!",
-					1, null, null,
+					BelviriaDialogController.Submit.OK, null, null,
 					"Ok", "Cancel");
 				if(BelviriaResource.instance != null){
 					BelviriaResource.instance.PlaySelectSFX();
 				}
 			} else if(BelviriaGameData.shareButtonTriggered){
 				BelviriaGameData.shareButtonTriggered = false;
-				BelviriaDialogController.core.AddDialog(1,
+				BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF,
 					string.Empty,
 					"Thank you for Sharing !! ",
-					1, null, null,
+					BelviriaDialogController.Submit.OK, null, null,
 					"Ok", "Cancel");
 				if(BelviriaResource.instance != null){
 					BelviriaResource.instance.PlaySelectSFX();
@@ -768,25 +768,25 @@ public class BelviriaGameMgr : MonoBehaviour {
 			BelviriaResource.instance.PlaySelectSFX();
 		}
 		if(!IsOnlineMode){
-			BelviriaDialogController.core.AddDialog(2,
+			BelviriaDialogController.core.AddDialog(DIALOG_TYPE.INGAME,
 				string.Empty,
 				"Back to Level Selection?",
-				buttonType: 2, leftButtonCallback: ExecuteBackTriggered,
+				buttonType: BelviriaDialogController.Submit.OK_Cancel, leftButtonCallback: ExecuteBackTriggered,
 				leftButtonLabel: "Ok", rightButtonLabel: "Cancel");
 		} else {
 			if(IsOnlineLevelPlayed){
-				BelviriaDialogController.core.AddDialog(2,
+				BelviriaDialogController.core.AddDialog(DIALOG_TYPE.INGAME,
 					string.Empty,
 					"Give Up and Back to Main Menu?",
-					buttonType: 2, leftButtonCallback: OnGiveUpBackTriggered,
+					buttonType: BelviriaDialogController.Submit.OK_Cancel, leftButtonCallback: OnGiveUpBackTriggered,
 					leftButtonLabel: "Ok", rightButtonLabel: "Cancel");
 			} else if(IsOnlineLevelLoadFailed){
 				ExecuteBackTriggered();
 			}	else {
-				BelviriaDialogController.core.AddDialog(2,
+				BelviriaDialogController.core.AddDialog(DIALOG_TYPE.INGAME,
 					string.Empty,
 					"Back to Main Menu?",
-					buttonType: 2, leftButtonCallback: ExecuteBackTriggered,
+					buttonType: BelviriaDialogController.Submit.OK_Cancel, leftButtonCallback: ExecuteBackTriggered,
 					leftButtonLabel: "Ok", rightButtonLabel: "Cancel");
 			}
 		}
@@ -844,10 +844,10 @@ public class BelviriaGameMgr : MonoBehaviour {
 				IsOnlineLevelPlayed = true;
 			} else {
 				executeRetry = false;
-				BelviriaDialogController.core.AddDialog(1,
+				BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF,
 					string.Empty,
 					"You are run out of Retry Point" + "\n", 
-					buttonType:1, leftButtonCallback: null, rightButtonCallback: null,
+					buttonType:BelviriaDialogController.Submit.OK, leftButtonCallback: null, rightButtonCallback: null,
 					leftButtonLabel: "Ok", rightButtonLabel: "Cancel");
 				IsGameRunning = true;
 			}
@@ -890,22 +890,22 @@ public class BelviriaGameMgr : MonoBehaviour {
 				ShowingHints();
 			} else if(savePlayerData.hints > 0){
 				BelviriaDialogController.core.AddDialog(
-					2,
+					DIALOG_TYPE.INGAME,
 					string.Empty, 
 					"You have " + savePlayerData.hints + " Hint Point." + "\n" +
 					"Use 1 Hint Point?",
-					2, 
+					BelviriaDialogController.Submit.OK_Cancel, 
 					ShowingHints, 
 					null,
 					"Ok", "Cancel"
 				);
 			} else {
 				BelviriaDialogController.core.AddDialog(
-					2,
+					DIALOG_TYPE.INGAME,
 					string.Empty, 
 					"You don't have any Hint Point." + "\n" +
 					"Buy Hint Point?",
-					buttonType: 2, 
+					buttonType: BelviriaDialogController.Submit.OK_Cancel, 
 					leftButtonCallback: MainMenu.core.OnPlusCoinTriggered, 
 					rightButtonCallback: null,
 					leftButtonLabel: "Ok", rightButtonLabel: "Cancel"
@@ -1051,9 +1051,9 @@ public class BelviriaGameMgr : MonoBehaviour {
 			} else {
 				BelviriaDialog activeDialog = BelviriaDialogController.core.GetCurrentActiveDialog();
 				if(activeDialog != null){
-					if(activeDialog.dialogType == 2){
+					if(activeDialog.dialogType == DIALOG_TYPE.INGAME){
 						activeDialog.CallRightCallback();
-					} else if (activeDialog.dialogType == 1){
+					} else if (activeDialog.dialogType == DIALOG_TYPE.NOTIF){
 						activeDialog.CallLeftCallback();
 					}
 				}
@@ -1419,10 +1419,10 @@ public class BelviriaGameMgr : MonoBehaviour {
 			BelviriaResource.instance.PlaySelectSFX();
 		}
 		if(IsOnlineLevelPlayed){
-			BelviriaDialogController.core.AddDialog(2,
+			BelviriaDialogController.core.AddDialog(DIALOG_TYPE.INGAME,
 				string.Empty,
 				"Give Up?",
-				buttonType: 2, leftButtonCallback: OnlineGiveUp,
+				buttonType: BelviriaDialogController.Submit.OK_Cancel, leftButtonCallback: OnlineGiveUp,
 				leftButtonLabel: "Ok", rightButtonLabel: "Cancel");
 		} else {
 			NextOnlineLevel();

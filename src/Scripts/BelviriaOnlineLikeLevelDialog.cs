@@ -47,7 +47,7 @@ public class BelviriaOnlineLikeLevelDialog : BelviriaCustomDialog
 			return;
 		}
 
-		BelviriaDialogController.core.AddDialog(DIALOG_TYPE.LOADING, string.Empty, "Please Wait...", 0);
+		BelviriaDialogController.core.AddDialog(DIALOG_TYPE.LOADING, string.Empty, "Please Wait...", BelviriaDialogController.Submit.NONE);
 		BelviriaMysqlConnector.core.OnLikeLevelFinish += OnLikeLevelComplete;
 		BelviriaMysqlConnector.core.PostLikeLevel(levelID);
 	}
@@ -70,14 +70,14 @@ public class BelviriaOnlineLikeLevelDialog : BelviriaCustomDialog
 				else
 				{
 					likeBtn.interactable = true;
-					BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Like level failed!\nError Code : " + error, 1);
+					BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Like level failed!\nError Code : " + error, BelviriaDialogController.Submit.OK);
 				}
 			}
 		}
 		else
 		{
 			likeBtn.interactable = true;
-			BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Like level failed!\nPlease check your Internet Connection!", 1);
+			BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Like level failed!\nPlease check your Internet Connection!", BelviriaDialogController.Submit.OK);
 		}
 
 		if (BelviriaResource.instance != null)

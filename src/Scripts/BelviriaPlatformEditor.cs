@@ -130,7 +130,7 @@ public class BelviriaPlatformEditor : MonoBehaviour {
         }
 
         if(IsChangeDetected() && IsCheckChangesOnExit == true) {
-            BelviriaDialogController.core.AddDialog(2, string.Empty, "Discard Changes?", 2, OnExecuteDeactivate, null, "Ok", "Cancel");
+            BelviriaDialogController.core.AddDialog(DIALOG_TYPE.INGAME, string.Empty, "Discard Changes?", BelviriaDialogController.Submit.OK_Cancel, OnExecuteDeactivate, null, "Ok", "Cancel");
         } else {
             OnExecuteDeactivate();
         }
@@ -196,7 +196,7 @@ public class BelviriaPlatformEditor : MonoBehaviour {
 
         if(BelviriaPlatformMgr.core.GetLevelSpawnPointCount() == 0) {
             if(BelviriaDialogController.core != null) {
-                BelviriaDialogController.core.AddDialog(1, string.Empty, "Make sure at least you have 1 Character", 1, CancelPlay, null, "Ok", "Cancel");
+                BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Make sure at least you have 1 Character", BelviriaDialogController.Submit.OK, CancelPlay, null, "Ok", "Cancel");
             } else {
                 CancelPlay();
             }
@@ -206,7 +206,7 @@ public class BelviriaPlatformEditor : MonoBehaviour {
 
         if(BelviriaPlatformMgr.core.GetLevelItemCount() == 0) {
             if(BelviriaDialogController.core != null) {
-                BelviriaDialogController.core.AddDialog(1, string.Empty, "Make sure at least you have 1 Item", 1, CancelPlay, null, "Ok", "Cancel");
+                BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Make sure at least you have 1 Item", BelviriaDialogController.Submit.OK, CancelPlay, null, "Ok", "Cancel");
             } else {
                 CancelPlay();
             }
@@ -216,7 +216,7 @@ public class BelviriaPlatformEditor : MonoBehaviour {
 
         if(BelviriaPlatformMgr.core.GetLevelWarpPortalCount() == 1) {
             if(BelviriaDialogController.core != null) {
-                BelviriaDialogController.core.AddDialog(1, string.Empty, "You only place 1 Portal Tile,\nYou need another Portal Tile to make it work", 1, null, null, "Ok", "Cancel");
+                BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "You only place 1 Portal Tile,\nYou need another Portal Tile to make it work", BelviriaDialogController.Submit.OK, null, null, "Ok", "Cancel");
             } else {
                 CancelPlay();
             }

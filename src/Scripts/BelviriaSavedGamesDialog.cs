@@ -20,7 +20,7 @@ public class BelviriaSavedGamesDialog : BelviriaCustomDialog {
 
 		BelviriaUserData.GetSelectedPlayerData ().SaveTotalTime ();
 
-		BelviriaDialogController.core.AddDialog (0, string.Empty, "Please Wait...", 0);
+		BelviriaDialogController.core.AddDialog (DIALOG_TYPE.LOADING, string.Empty, "Please Wait...", BelviriaDialogController.Submit.NONE);
 
 		GooglePlaySavedGamesManager.ActionGameSaveResult += ActionGameSaveResult;
 
@@ -36,7 +36,7 @@ public class BelviriaSavedGamesDialog : BelviriaCustomDialog {
 			BelviriaResource.instance.PlaySelectSFX();
 		}
 
-		BelviriaDialogController.core.AddDialog (2, string.Empty, "This should be used when you lost your game data. It will OVERWRITE your previous progress.\n\nLoad Game?", 2, ExecuteLoadGame);
+		BelviriaDialogController.core.AddDialog (DIALOG_TYPE.INGAME, string.Empty, "This should be used when you lost your game data. It will OVERWRITE your previous progress.\n\nLoad Game?", BelviriaDialogController.Submit.OK_Cancel, ExecuteLoadGame);
 	}
 
 	private void ExecuteLoadGame()
@@ -73,12 +73,12 @@ public class BelviriaSavedGamesDialog : BelviriaCustomDialog {
 
 		if (result.IsSucceeded) 
 		{
-			BelviriaDialogController.core.AddDialog (1, string.Empty, "Games Saved", 1);
+			BelviriaDialogController.core.AddDialog (DIALOG_TYPE.NOTIF, string.Empty, "Games Saved", BelviriaDialogController.Submit.OK);
 			Debug.Log ("Games Saved: " + result.Snapshot.meta.Title);
 		} 
 		else 
 		{
-			BelviriaDialogController.core.AddDialog (1, string.Empty, "Games Save Failed\nPlease check your Internet Connection!", 1);
+			BelviriaDialogController.core.AddDialog (DIALOG_TYPE.NOTIF, string.Empty, "Games Save Failed\nPlease check your Internet Connection!", BelviriaDialogController.Submit.OK);
 			Debug.Log ("Games Save Failed");
 		}
 

@@ -41,7 +41,7 @@ public class BelviriaServiceConnectDialog : MonoBehaviour {
 
 	public void OnConnectButtonTriggered()
 	{
-		BelviriaDialogController.core.AddDialog (0, string.Empty, "Connecting..", 0);
+		BelviriaDialogController.core.AddDialog (DIALOG_TYPE.LOADING, string.Empty, "Connecting..", BelviriaDialogController.Submit.NONE);
 		BelviriaServiceCenter.core.OnServiceConnected += ServiceConnected;
 		BelviriaServiceCenter.core.Connect ();
 	}
@@ -50,6 +50,6 @@ public class BelviriaServiceConnectDialog : MonoBehaviour {
 	{
 		BelviriaDialogController.core.RemoveAllDialog ();
 		BelviriaServiceCenter.core.OnServiceConnected -= ServiceConnected;
-		BelviriaDialogController.core.AddDialog (1, string.Empty, "Successfully Connected.\nPlease Enjoy the Game!", 1, Deactivate);
+		BelviriaDialogController.core.AddDialog (DIALOG_TYPE.NOTIF, string.Empty, "Successfully Connected.\nPlease Enjoy the Game!", BelviriaDialogController.Submit.OK, Deactivate);
 	}
 }

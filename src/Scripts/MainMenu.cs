@@ -150,7 +150,7 @@ public class MainMenu : BelviriaMonoBehaviour{
 		if( BelviriaResource.instance != null ) {
             BelviriaResource.instance.PlaySelectSFX();
         }
-        BelviriaDialogController.core.AddDialog( 2 , "Confirmation" , "Are you sure you want to exit?" , 2 , ExecuteQuit , null , "Ok" , "Cancel" );
+        BelviriaDialogController.core.AddDialog( DIALOG_TYPE.INGAME , "Confirmation" , "Are you sure you want to exit?" , BelviriaDialogController.Submit.OK_Cancel , ExecuteQuit , null , "Ok" , "Cancel" );
     }
 
     void ExecuteQuit() {
@@ -241,12 +241,12 @@ public class MainMenu : BelviriaMonoBehaviour{
 		if( connected ) {
             ExecuteOpenBuildLevel();
         } else {
-            BelviriaDialogController.core.AddDialog( 2 , string.Empty , "You have to be connected to the Google Play Games to Build Levels.\n\nConnect?" , 2 , ConnectAndOpenBuildLevel , null , "Connect" , "Cancel" );
+            BelviriaDialogController.core.AddDialog( DIALOG_TYPE.INGAME , string.Empty , "You have to be connected to the Google Play Games to Build Levels.\n\nConnect?" , BelviriaDialogController.Submit.OK_Cancel , ConnectAndOpenBuildLevel , null , "Connect" , "Cancel" );
         }
     }
 	
 	void ConnectAndOpenBuildLevel() {
-        BelviriaDialogController.core.AddDialog( 0 , string.Empty , "Connecting.." , 0 , null , null , "Ok" , "Cancel" );
+        BelviriaDialogController.core.AddDialog( DIALOG_TYPE.LOADING , string.Empty , "Connecting.." , BelviriaDialogController.Submit.NONE , null , null , "Ok" , "Cancel" );
         BelviriaServiceCenter.core.OnServiceConnected += OnServiceConnectedBuildLevel;
         BelviriaServiceCenter.core.Connect();
         
@@ -287,12 +287,12 @@ public class MainMenu : BelviriaMonoBehaviour{
 		if( connected ) {
             ExecutePlayOnlineLevel();
         } else {
-            BelviriaDialogController.core.AddDialog( 2 , string.Empty , "You have to be connected to the Google Play Games to Play Online Level.\n\nConnect and Play?" , 2 , ConnectAndPlayOnlineLevel , null , "Connect" , "Cancel" );
+            BelviriaDialogController.core.AddDialog( DIALOG_TYPE.INGAME , string.Empty , "You have to be connected to the Google Play Games to Play Online Level.\n\nConnect and Play?" , BelviriaDialogController.Submit.OK_Cancel , ConnectAndPlayOnlineLevel , null , "Connect" , "Cancel" );
         }
 	}
 	
 	void ConnectAndPlayOnlineLevel() {
-        BelviriaDialogController.core.AddDialog( 0 , string.Empty , "Connecting.." , 0 , null , null , "Ok" , "Cancel" );
+        BelviriaDialogController.core.AddDialog( DIALOG_TYPE.LOADING , string.Empty , "Connecting.." , BelviriaDialogController.Submit.NONE , null , null , "Ok" , "Cancel" );
         BelviriaServiceCenter.core.OnServiceConnected += OnServiceConnectedPlayOnlineLevel;
         BelviriaServiceCenter.core.Connect();
         
@@ -372,7 +372,7 @@ public class MainMenu : BelviriaMonoBehaviour{
 		if( connected ) {
 			BelviriaServiceCenter.core.ShowLeaderBoard();
         } else {
-            BelviriaDialogController.core.AddDialog( 2 , string.Empty , "You have to be connected to the Google Play Games to open Leaderboards.\n\nConnect?" , 2 , ConnectAndOpenLeaderboard , null , "Connect" , "Cancel" );
+            BelviriaDialogController.core.AddDialog( DIALOG_TYPE.INGAME , string.Empty , "You have to be connected to the Google Play Games to open Leaderboards.\n\nConnect?" , BelviriaDialogController.Submit.OK_Cancel , ConnectAndOpenLeaderboard , null , "Connect" , "Cancel" );
         }
         
         if( BelviriaResource.instance != null ) {
@@ -393,7 +393,7 @@ public class MainMenu : BelviriaMonoBehaviour{
 		if( connected ) {
 			BelviriaServiceCenter.core.ShowAchievement();
         } else {
-            BelviriaDialogController.core.AddDialog( 2 , string.Empty , "You have to be connected to the Google Play Games to open your Achievements.\n\nConnect?" , 2 , ConnectAndOpenAchievement , null , "Connect" , "Cancel" );
+            BelviriaDialogController.core.AddDialog( DIALOG_TYPE.INGAME , string.Empty , "You have to be connected to the Google Play Games to open your Achievements.\n\nConnect?" , BelviriaDialogController.Submit.OK_Cancel , ConnectAndOpenAchievement , null , "Connect" , "Cancel" );
         }
         
         if( BelviriaResource.instance != null ) {
@@ -404,7 +404,7 @@ public class MainMenu : BelviriaMonoBehaviour{
 	}
 	
 	void ConnectAndOpenLeaderboard() {
-        BelviriaDialogController.core.AddDialog( 0 , string.Empty , "Connecting.." , 0 , null , null , "Ok" , "Cancel" );
+        BelviriaDialogController.core.AddDialog( DIALOG_TYPE.LOADING , string.Empty , "Connecting.." , BelviriaDialogController.Submit.NONE , null , null , "Ok" , "Cancel" );
         BelviriaServiceCenter.core.OnServiceConnected += ServiceConnectedLeaderboard;
         BelviriaServiceCenter.core.Connect();
         
@@ -412,7 +412,7 @@ public class MainMenu : BelviriaMonoBehaviour{
     }
 	
 	void ConnectAndOpenAchievement() {
-        BelviriaDialogController.core.AddDialog( 0 , string.Empty , "Connecting.." , 0 , null , null , "Ok" , "Cancel" );
+        BelviriaDialogController.core.AddDialog( DIALOG_TYPE.LOADING , string.Empty , "Connecting.." , BelviriaDialogController.Submit.NONE , null , null , "Ok" , "Cancel" );
         BelviriaServiceCenter.core.OnServiceConnected += ServiceConnectedAchievement;
         BelviriaServiceCenter.core.Connect();
         
@@ -421,7 +421,7 @@ public class MainMenu : BelviriaMonoBehaviour{
 	
 	void ServiceConnectedLeaderboard() {
         BelviriaDialogController.core.RemoveAllDialog();
-        BelviriaDialogController.core.AddDialog( 0 , string.Empty , "Retrieving data.." , 0 , null , null , "Ok" , "Cancel" );
+        BelviriaDialogController.core.AddDialog( DIALOG_TYPE.LOADING , string.Empty , "Retrieving data.." , BelviriaDialogController.Submit.NONE , null , null , "Ok" , "Cancel" );
         BelviriaServiceCenter.core.OnServiceConnected -= ServiceConnectedLeaderboard;
         
         BelviriaSavePlayer selectedPlayer = BelviriaUserData.GetSelectedPlayerData();
@@ -491,7 +491,7 @@ public class MainMenu : BelviriaMonoBehaviour{
 	void OnApplicationPause( bool cond ) {
         if( cond == false && BelviriaGameData.shareButtonTriggered ) {
             BelviriaGameData.shareButtonTriggered = false;
-            BelviriaDialogController.core.AddDialog( 1 , string.Empty , "Thank you for Sharing !! " , 1 , null , null , "Ok" , "Cancel" );
+            BelviriaDialogController.core.AddDialog( DIALOG_TYPE.NOTIF , string.Empty , "Thank you for Sharing !! " , BelviriaDialogController.Submit.OK , null , null , "Ok" , "Cancel" );
             
             if( BelviriaResource.instance != null ) {
                 BelviriaResource.instance.PlaySelectSFX();
@@ -524,7 +524,7 @@ public class MainMenu : BelviriaMonoBehaviour{
         
         RefreshAllCoinInfo();
         
-        BelviriaDialogController.core.AddDialog( 1 , string.Empty , "Thank you for watching\nYou have rewarded "+BelviriaGameData.WATCH_ADS_COIN_BONUS+" coins" , 1 , null , null , "Ok" , "Cancel" );
+        BelviriaDialogController.core.AddDialog( DIALOG_TYPE.NOTIF , string.Empty , "Thank you for watching\nYou have rewarded "+BelviriaGameData.WATCH_ADS_COIN_BONUS+" coins" , BelviriaDialogController.Submit.OK , null , null , "Ok" , "Cancel" );
 		
 		if( BelviriaResource.instance != null ) {
 			BelviriaResource.instance.PlaySE( BelviriaResource.instance.getCoinSfx );
@@ -563,7 +563,7 @@ public class MainMenu : BelviriaMonoBehaviour{
 					} else {
                         playEscSfx = true;
                         BelviriaServiceNotification.core.ActivateNotif();
-                        BelviriaDialogController.core.AddDialog( 2 , string.Empty , "Exit Game ?" , 2 , ExitGame , CancelExitGame  , "Ok", "Cancel" );
+                        BelviriaDialogController.core.AddDialog( DIALOG_TYPE.INGAME , string.Empty , "Exit Game ?" , BelviriaDialogController.Submit.OK_Cancel , ExitGame , CancelExitGame  , "Ok", "Cancel" );
                     }
 				} else if( platformEditor.IsActive ) {
 					if( ! platformEditor.IsPlayingMode && ! platformEditor.submitPanel.gameObject.activeSelf ) {
@@ -581,9 +581,9 @@ public class MainMenu : BelviriaMonoBehaviour{
 			} else {
 				BelviriaDialog activeDialog = BelviriaDialogController.core.GetCurrentActiveDialog();
 				if( activeDialog != null ) {
-					if( activeDialog.dialogType == 2 ) {
+					if( activeDialog.dialogType == DIALOG_TYPE.INGAME ) {
 						activeDialog.CallRightCallback();
-					} else if( activeDialog.dialogType == 1 ) {
+					} else if( activeDialog.dialogType == DIALOG_TYPE.NOTIF ) {
 						activeDialog.CallLeftCallback();
 					}
 				}
@@ -666,7 +666,7 @@ public class MainMenu : BelviriaMonoBehaviour{
             BelviriaResource.instance.PlaySelectSFX();
         }
 		
-		BelviriaDialogController.core.AddDialog( 1 , string.Empty , "A1!" , 1 , null , null , "Ok" , "Cancel" );
-		BelviriaDialogController.core.AddDialog( 1 , string.Empty , "A2!" , 1 , null , null , "Ok" , "Cancel" );
+		BelviriaDialogController.core.AddDialog( DIALOG_TYPE.NOTIF , string.Empty , "A1!" , BelviriaDialogController.Submit.OK , null , null , "Ok" , "Cancel" );
+		BelviriaDialogController.core.AddDialog( DIALOG_TYPE.NOTIF , string.Empty , "A2!" , BelviriaDialogController.Submit.OK , null , null , "Ok" , "Cancel" );
 	}
 }

@@ -171,8 +171,8 @@ public class RuleTests
 		TestGame game = new TestGame();
 		BelviriaDialogController dialogs = BelviriaDialogController.core;
 		string answers = "";
-		dialogs.AddDialog(1, "", "A notice", 1, () => answers += "notice-left ", () => answers += "notice-right ");
-		dialogs.AddDialog(2, "", "A question", 2, () => answers += "question-left ", () => answers += "question-right ");
+		dialogs.AddDialog(DIALOG_TYPE.NOTIF, "", "A notice", BelviriaDialogController.Submit.OK, () => answers += "notice-left ", () => answers += "notice-right ");
+		dialogs.AddDialog(DIALOG_TYPE.INGAME, "", "A question", BelviriaDialogController.Submit.OK_Cancel, () => answers += "question-left ", () => answers += "question-right ");
 		Assert.Equal("A question", TestGame.TopDialog.messageText.text);
 		
 		game.Do("key escape");
@@ -183,8 +183,8 @@ public class RuleTests
 		Assert.Equal("question-right notice-left ", answers);
 		Assert.Equal(0, dialogs.GetDialogLength());
 		
-		dialogs.AddDialog(1, "", "A notice", 1);
-		dialogs.AddDialog(2, "", "A question", 2);
+		dialogs.AddDialog(DIALOG_TYPE.NOTIF, "", "A notice", BelviriaDialogController.Submit.OK);
+		dialogs.AddDialog(DIALOG_TYPE.INGAME, "", "A question", BelviriaDialogController.Submit.OK_Cancel);
 		dialogs.RemoveAllDialog();
 		Assert.Null(TestGame.TopDialog);
 		Assert.DoesNotContain("A notice", game.Look());

@@ -141,7 +141,7 @@ public class BelviriaSubOptions : MonoBehaviour {
         {
             BelviriaResource.instance.PlaySelectSFX();
         }
-        BelviriaDialogController.core.AddDialog(2, "Exit Confirmation", "Are you sure want to exit?", 2, ExitComplete, null, "Ok", "Cancel");
+        BelviriaDialogController.core.AddDialog(DIALOG_TYPE.INGAME, "Exit Confirmation", "Are you sure want to exit?", BelviriaDialogController.Submit.OK_Cancel, ExitComplete, null, "Ok", "Cancel");
     }
 
     private void ExitComplete()

@@ -356,7 +356,7 @@ public class BelviriaPlatformMgr : MonoBehaviour {
 					}
 
 					if(BelviriaDialogController.core != null) {
-						BelviriaDialogController.core.AddDialog(1, string.Empty, "You can't place more than 2 Portal Tile", 1, null, null, "Ok", "Cancel");
+						BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "You can't place more than 2 Portal Tile", BelviriaDialogController.Submit.OK, null, null, "Ok", "Cancel");
 					}
 
 					return;
@@ -424,7 +424,7 @@ public class BelviriaPlatformMgr : MonoBehaviour {
 					}
 
 					if(BelviriaDialogController.core != null) {
-						BelviriaDialogController.core.AddDialog(1, string.Empty, "You can't place more than 2 Characters", 1, null, null, "Ok", "Cancel");
+						BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "You can't place more than 2 Characters", BelviriaDialogController.Submit.OK, null, null, "Ok", "Cancel");
 					}
 
 					return;
@@ -440,7 +440,7 @@ public class BelviriaPlatformMgr : MonoBehaviour {
 					}
 
 					if(BelviriaDialogController.core != null) {
-						BelviriaDialogController.core.AddDialog(1, string.Empty, "You can't place more than 2 Characters", 1, null, null, "Ok", "Cancel");
+						BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "You can't place more than 2 Characters", BelviriaDialogController.Submit.OK, null, null, "Ok", "Cancel");
 					}
 
 					return;

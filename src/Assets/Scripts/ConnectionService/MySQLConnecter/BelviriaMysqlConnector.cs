@@ -182,10 +182,10 @@ public class BelviriaMysqlConnector : MonoBehaviour {
         if (!string.IsNullOrEmpty(sPlayerID))
         {
             BelviriaDialogController.core.AddDialog(
-                0,
+                DIALOG_TYPE.LOADING,
                 string.Empty,
                 "Please Wait.\nRestoring Characters...",
-                0,
+                BelviriaDialogController.Submit.NONE,
                 null,
                 null,
                 "Ok",

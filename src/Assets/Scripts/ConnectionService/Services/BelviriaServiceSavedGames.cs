@@ -54,11 +54,11 @@ public class BelviriaServiceSavedGames : MonoBehaviour {
 				MainMenu.core.RefreshAllCoinInfo();
 			}
 
-			BelviriaDialogController.core.AddDialog(1, string.Empty, "Games Loaded\n" + result.Snapshot.meta.Title, 1);
+			BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Games Loaded\n" + result.Snapshot.meta.Title, BelviriaDialogController.Submit.OK);
 		}
 		else
 		{
-			BelviriaDialogController.core.AddDialog(1, string.Empty, "Games Load Failed\n" + result.Message, 1);
+			BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Games Load Failed\n" + result.Message, BelviriaDialogController.Submit.OK);
 		}
 	}
 }

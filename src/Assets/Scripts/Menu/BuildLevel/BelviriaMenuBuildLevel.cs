@@ -45,7 +45,7 @@ public class BelviriaMenuBuildLevel : BelviriaMenu
 		BelviriaMenuBottom.core.AnimateOut(true, true, true);
 		InitBuildListStartPosition();
 		
-		BelviriaDialogController.core.AddDialog(DIALOG_TYPE.LOADING, string.Empty, "Getting Level Data...", 0);
+		BelviriaDialogController.core.AddDialog(DIALOG_TYPE.LOADING, string.Empty, "Getting Level Data...", BelviriaDialogController.Submit.NONE);
 		//get from server
 		BelviriaMysqlConnector.core.OnGetLevelFinish += GetLevelListDataFromServerComplete;
 		BelviriaMysqlConnector.core.GetLevelFromServer();
@@ -101,14 +101,14 @@ public class BelviriaMenuBuildLevel : BelviriaMenu
 				else
 				{
 					if (BelviriaDialogController.core != null) 
-						BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Get level failed!\nError Code : " + error, 1);
+						BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Get level failed!\nError Code : " + error, BelviriaDialogController.Submit.OK);
 				}
 			}
 		}
 		else
 		{
 			if (BelviriaDialogController.core != null) 
-				BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Get level failed!\nPlease check your Internet Connection!", 1);
+				BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Get level failed!\nPlease check your Internet Connection!", BelviriaDialogController.Submit.OK);
 		}
 		
 		if (BelviriaResource.instance != null)
@@ -250,7 +250,7 @@ public class BelviriaMenuBuildLevel : BelviriaMenu
 		//ask dialog
 		if (BelviriaDialogController.core != null)
 		{
-			BelviriaDialogController.core.AddDialog(DIALOG_TYPE.INGAME, string.Empty, "Are you sure you want to delete this level?\nThis action can not be undone.", 2, OnDeleteLevelConfirm);
+			BelviriaDialogController.core.AddDialog(DIALOG_TYPE.INGAME, string.Empty, "Are you sure you want to delete this level?\nThis action can not be undone.", BelviriaDialogController.Submit.OK_Cancel, OnDeleteLevelConfirm);
 		}
 		
 		if (BelviriaResource.instance != null)
@@ -261,7 +261,7 @@ public class BelviriaMenuBuildLevel : BelviriaMenu
 	
 	private void OnDeleteLevelConfirm()
 	{
-		BelviriaDialogController.core.AddDialog(DIALOG_TYPE.LOADING, string.Empty, "Deleting Data...", 0);
+		BelviriaDialogController.core.AddDialog(DIALOG_TYPE.LOADING, string.Empty, "Deleting Data...", BelviriaDialogController.Submit.NONE);
 		BelviriaMysqlConnector.core.OnDeleteLevelFinish += OnDeleteLevelComplete;
 		BelviriaMysqlConnector.core.DeleteLevel(selectedBuildList.slotIndex, selectedBuildList.levelID);
 	}
@@ -278,7 +278,7 @@ public class BelviriaMenuBuildLevel : BelviriaMenu
 				string error = datanode.GetAttributes("error");
 				if (error == "0")
 				{
-					BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Level has been deleted successfully.", 1);
+					BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Level has been deleted successfully.", BelviriaDialogController.Submit.OK);
 					selectedBuildList.SetEmpty();
 					AnimateEmptyListSelection();
 					BelviriaServiceAnalytics.core.Log("OnDeleteLevelComplete");
@@ -286,14 +286,14 @@ public class BelviriaMenuBuildLevel : BelviriaMenu
 				else
 				{
 					if (BelviriaDialogController.core != null) 
-						BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Delete level failed!\nError Code : " + error, 1);
+						BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Delete level failed!\nError Code : " + error, BelviriaDialogController.Submit.OK);
 				}
 			}
 		}
 		else
 		{
 			if (BelviriaDialogController.core != null) 
-				BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Delete level failed!\nPlease check your Internet Connection!", 1);
+				BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Delete level failed!\nPlease check your Internet Connection!", BelviriaDialogController.Submit.OK);
 		}
 		
 		if (BelviriaResource.instance != null)
@@ -319,7 +319,7 @@ public class BelviriaMenuBuildLevel : BelviriaMenu
 		{
 			BelviriaDialogController.core.AddDialog(DIALOG_TYPE.INGAME, string.Empty, "Player won your level : " + selectedBuildList.totalWinPlayer +
 				                                                                "\nPlayer lost your level : " + selectedBuildList.totalLosePlayer + 
-				                                                                "\nYour reward : " + (selectedBuildList.totalLosePlayer * BelviriaGameData.COMPLETED_ONLINE_LEVEL_BONUS_COIN) + " coins", 2, OnCollectRewardConfirm);
+				                                                                "\nYour reward : " + (selectedBuildList.totalLosePlayer * BelviriaGameData.COMPLETED_ONLINE_LEVEL_BONUS_COIN) + " coins", BelviriaDialogController.Submit.OK_Cancel, OnCollectRewardConfirm);
 		}
 		
 		if (BelviriaResource.instance != null)
@@ -330,7 +330,7 @@ public class BelviriaMenuBuildLevel : BelviriaMenu
 	
 	private void OnCollectRewardConfirm()
 	{
-		BelviriaDialogController.core.AddDialog(DIALOG_TYPE.LOADING, string.Empty, "Collecting Reward...", 0);
+		BelviriaDialogController.core.AddDialog(DIALOG_TYPE.LOADING, string.Empty, "Collecting Reward...", BelviriaDialogController.Submit.NONE);
 		BelviriaMysqlConnector.core.OnClaimRewardLevelFinish += OnCollectRewardComplete;
 		BelviriaMysqlConnector.core.ClaimRewardLevel(selectedBuildList.levelID);
 	}
@@ -350,7 +350,7 @@ public class BelviriaMenuBuildLevel : BelviriaMenu
 				{
 					int wonCoin = selectedBuildList.totalLosePlayer * BelviriaGameData.COMPLETED_ONLINE_LEVEL_BONUS_COIN;
 					if (BelviriaDialogController.core != null) 
-						BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Congratulation!\nYou got " + wonCoin + " coins!", 1);
+						BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Congratulation!\nYou got " + wonCoin + " coins!", BelviriaDialogController.Submit.OK);
 					
 					//get coins
 					BelviriaSavePlayer selectedSavePlayer = BelviriaUserData.GetSelectedPlayerData();
@@ -374,14 +374,14 @@ public class BelviriaMenuBuildLevel : BelviriaMenu
 				else
 				{
 					if (BelviriaDialogController.core != null) 
-						BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Collect reward failed!\nError Code : " + error, 1);
+						BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Collect reward failed!\nError Code : " + error, BelviriaDialogController.Submit.OK);
 				}
 			}
 		}
 		else
 		{
 			if (BelviriaDialogController.core != null) 
-				BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Collect reward failed!\nPlease check your Internet Connection!", 1);
+				BelviriaDialogController.core.AddDialog(DIALOG_TYPE.NOTIF, string.Empty, "Collect reward failed!\nPlease check your Internet Connection!", BelviriaDialogController.Submit.OK);
 		}
 		if (BelviriaResource.instance != null)
 			BelviriaResource.instance.PlaySelectSFX();

@@ -27,10 +27,10 @@ public class BelviriaDialog : BelviriaMonoBehaviour
 		leftButtonText.text = leftButtonLabel;
 		rightButtonText.text = rightButtonLabel;
 		
-		leftButton.gameObject.SetActive(buttonType >= 1);
-		rightButton.gameObject.SetActive(buttonType >= 2);
+		leftButton.gameObject.SetActive(buttonType >= BelviriaDialogController.Submit.OK);
+		rightButton.gameObject.SetActive(buttonType >= BelviriaDialogController.Submit.OK_Cancel);
 		if(loadingIcon != null)
-			loadingIcon.SetActive(dialogType == 0);
+			loadingIcon.SetActive(dialogType == DIALOG_TYPE.LOADING);
 	}
 	
 	// the buttons: close this dialog, then answer
