@@ -65,7 +65,7 @@ public class BelviriaMenuBottom : MonoBehaviour {
 	{
         if (animateOption)
         {
-            optionTransform.DOAnchorPosY(-65, 0.3f).OnComplete(AnimateOptionComplete); ;
+            optionTransform.DOAnchorPosY(-65, 0.3f).OnComplete(AnimateOptionComplete);
         }
 
         if (animateWatchAds)

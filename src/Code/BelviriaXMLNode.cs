@@ -14,7 +14,7 @@ public class BelviriaXMLNode
 	{
 		get 
 		{
-			return node.Name.ToString();
+			return node.Name;
 		}
 	}
 

@@ -62,7 +62,7 @@ public class BelviriaMenuShop : BelviriaMenu
 		int index = GetUnitIndex(id);
 		BelviriaUnitData unitData = BelviriaGameData.GetUnitData(id);
 
-		BelviriaCharacterList item = Instantiate(characterListPrefab) as BelviriaCharacterList;
+		BelviriaCharacterList item = Instantiate(characterListPrefab);
 		item.gameObject.name = "Character" + id;
 		item.transform.SetParent(container, false);
 		item.transform.localScale = Vector3.one;

@@ -377,8 +377,7 @@ public class BelviriaPlatformEditor : MonoBehaviour {
     }
 
     void Update() {
-        int i = 0;
-        if(EventSystem.current.IsPointerOverGameObject(i))
+        if(EventSystem.current.IsPointerOverGameObject(0))
             return;
         
         if(IsPlayingMode)

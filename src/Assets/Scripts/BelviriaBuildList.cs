@@ -57,8 +57,7 @@ public class BelviriaBuildList : BelviriaMenuList {
             
             if (players != null)
             {
-                int count = players.Length;
-                totalWinPlayer = count;
+                totalWinPlayer = players.Length;
             }
         }
 
@@ -77,8 +76,7 @@ public class BelviriaBuildList : BelviriaMenuList {
 
             if (players != null)
             {
-                int count = players.Length;
-                totalLosePlayer = count;
+                totalLosePlayer = players.Length;
             }
         }
 

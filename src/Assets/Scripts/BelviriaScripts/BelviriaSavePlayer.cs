@@ -346,21 +346,17 @@ public class BelviriaSavePlayer
         int unitCount = BelviriaGameData.allUnitData.Length;
         for (int i = 0; i < unitCount; i++)
         {
-            string unitID = BelviriaGameData.allUnitData[i].unitID;
 			tmpSerializer.Serialize(characterDatas[i].owned);
 		}
 		
 		int chapterCount = BelviriaGameData.allChapterData.Length;
 		for(int i = 0; i < chapterCount; i++)
 		{
-			string tmpChapterID = "chapter" + BelviriaGameData.allChapterData[i].chapterID;
 			tmpSerializer.Serialize(chapterSaveData[i].locked);
 			
 			int levelCount = BelviriaGameData.allChapterData[i].levelData.Length;
 			for(int j = 0; j < levelCount; j++)
 			{
-				string tmpLevelID = tmpChapterID + "_" + BelviriaGameData.allChapterData[i].levelData[j].levelID;
-				
 				tmpSerializer.Serialize(chapterSaveData[i].levelSaveData[j].locked);
 				tmpSerializer.Serialize(chapterSaveData[i].levelSaveData[j].finished);
 				tmpSerializer.Serialize(chapterSaveData[i].levelSaveData[j].usingHint);
@@ -564,21 +560,17 @@ public class BelviriaSavePlayer
 		int unitCount = BelviriaGameData.allUnitData.Length;
 		for (int i = 0; i < unitCount; i++)
 		{
-			string unitID = BelviriaGameData.allUnitData[i].unitID;
 			characterDatas[i].owned = theDeserializer.DeserializeBool();
 		}
 		
 		int chapterCount = BelviriaGameData.allChapterData.Length;
 		for(int i = 0; i < chapterCount; i++)
 		{
-			string tmpChapterID = "chapter" + BelviriaGameData.allChapterData[i].chapterID;
 			chapterSaveData[i].locked = theDeserializer.DeserializeBool();
 			
 			int levelCount = BelviriaGameData.allChapterData[i].levelData.Length;
 			for(int j = 0; j < levelCount; j++)
 			{
-				string tmpLevelID = tmpChapterID + "_" + BelviriaGameData.allChapterData[i].levelData[j].levelID;
-			
 				chapterSaveData[i].levelSaveData[j].locked = theDeserializer.DeserializeBool();
 				chapterSaveData[i].levelSaveData[j].finished = theDeserializer.DeserializeBool();
 				chapterSaveData[i].levelSaveData[j].usingHint = theDeserializer.DeserializeBool();

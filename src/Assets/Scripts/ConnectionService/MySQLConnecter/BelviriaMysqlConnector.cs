@@ -695,22 +695,18 @@ public class BelviriaMysqlConnector : MonoBehaviour {
 	public void GetConstantFromServer()
 	{
 		UserConnectionType connectionType = UserConnectionType.GOOGLE_PLAY;
-		connectionType = UserConnectionType.GOOGLE_PLAY;
 		wwwXML.GetXml(SERVER_URL, "constant.php", "id=x&type="+((int)connectionType), string.Empty, OnWWWXMLDone);
 	}
 
 	public void GetExclusiveRewardFromServer(string display_name)
 	{
 		UserConnectionType connectionType = UserConnectionType.GOOGLE_PLAY;
-		connectionType = UserConnectionType.GOOGLE_PLAY;
 		Debug.Log("Display Name : " + display_name);
 		wwwXML.GetXml(SERVER_URL, "exclusiveReward.php", "id=x&display_name=" + Uri.EscapeDataString(display_name) + "&type="+((int)connectionType), string.Empty, OnWWWXMLDone);
 	}
 
 	public void ClaimExclusiveRewardFromServer(int rewardID)
 	{
-		UserConnectionType connectionType = UserConnectionType.GOOGLE_PLAY;
-		connectionType = UserConnectionType.GOOGLE_PLAY;
 		wwwXML.GetXml(SERVER_URL, "claimExclusiveReward.php", "reward_id=" + rewardID, string.Empty, OnWWWXMLDone);
 	}
 

@@ -104,7 +104,7 @@ public class BelviriaBranding : BelviriaMonoBehaviour
 		stateElapsed = 0;
 		
 		// set texture
-		curBrandTexture = Instantiate( brandTextures[curBrandIndex] ) as SpriteRenderer;
+		curBrandTexture = Instantiate( brandTextures[curBrandIndex] );
 		if(curBrandTexture != null)
 		{
 			curBrandTexture.gameObject.transform.parent = this.gameObject.transform;

@@ -54,7 +54,7 @@ public class BelviriaDialogController : BelviriaMonoBehaviour
 	
 	public void AddDialog(int dialogType, string title, string message, int buttonType, System.Action leftButtonCallback = null, System.Action rightButtonCallback = null, string leftButtonLabel = "Ok", string rightButtonLabel = "Cancel")
 	{
-		BelviriaDialog dialog = Instantiate(dialogPrefab) as BelviriaDialog;
+		BelviriaDialog dialog = Instantiate(dialogPrefab);
 		dialog.transform.SetParent(dialogContainer, false);
 		dialog.Init(dialogType, title, message, buttonType, leftButtonCallback, rightButtonCallback, leftButtonLabel, rightButtonLabel);
 		dialogs.Add(dialog);

@@ -47,9 +47,7 @@ public class BelviriaGameData
 	
 	private static string GetConstant(string value)
 	{
-		string str = "Undefined";
-		
-		return str;
+		return "Undefined";
 	}
 
 	// platform unit data
